@@ -1,0 +1,9 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Currently an empty component.
+/// </summary>
+public class MainDepartmentPlayground : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+/*
+ * Полка, на которой будет находиться товар
+ */
+public class Shelve : MonoBehaviour
+{
+    
+}
