@@ -26,4 +26,17 @@ public static class EnumsOfGame
 		Fruits,
 		Other
 	};
+
+	/// <summary>
+	/// The scene left last, as SceneLoader stores it in BufferManager; each value is that of the
+	/// FenveFen.Scenes member it stands for.
+	/// </summary>
+	public enum IndexLevel
+	{
+		HomeScene = 1,
+		RoadScene = 2,
+		MainDepartment = 3,
+		FruitAndVegetableScene = 4,
+		RoomOfMeat = 6,
+	};
 }

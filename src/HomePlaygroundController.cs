@@ -225,7 +225,7 @@ public class HomePlaygroundController : MonoBehaviour
                 voice = "mp_add_22";
             }
 
-            if (list.ActiveDepartmentsList == EnumsOfGame.Department.Butcher)
+            if (list.ActiveDepartmentsList == EnumsOfGame.Department.Main)
             {
                 voice = "mp_add_20";
             }

@@ -93,7 +93,7 @@ public class MamList : MonoBehaviour {
             
         }
 
-        if (listActiveDepartments[numActivList] == EnumsOfGame.Department.Bakery)
+        if (listActiveDepartments[numActivList] == EnumsOfGame.Department.Main)
         {
             List<Sprite> sprites = new List<Sprite>();
             sprites = GameTaskController.Instance.GetTaskByDepartment<Sprite>(listActiveDepartments[numActivList]);

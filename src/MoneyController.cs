@@ -3,7 +3,7 @@ using System;
 using DG.Tweening;
 
 /// <summary>
-/// A banknote; in NORMAL mode it is dragged onto the plate, otherwise a tap sends it there by
+/// A banknote; in Easy mode it is dragged onto the plate, otherwise a tap sends it there by
 /// itself.
 /// </summary>
 public class MoneyController : InputBase {
@@ -96,7 +96,7 @@ public class MoneyController : InputBase {
                         dwn = true;
                     }
 
-                    if (gameMode == EnumsOfGame.GameMode.NORMAL)
+                    if (gameMode == EnumsOfGame.GameMode.Easy)
                     {
                         // Forward offset of 2 keeps the note at a world z in front of the camera
                         // instead of its plane.
@@ -120,7 +120,7 @@ public class MoneyController : InputBase {
             {
                 if (this._controller.SelectMoney == null)
                 {
-                    if (gameMode == EnumsOfGame.GameMode.NORMAL)
+                    if (gameMode == EnumsOfGame.GameMode.Easy)
                     {
                         // The drop counts only when the note's centre lies inside the plate
                         // collider.

@@ -3,9 +3,9 @@ using UnityEngine;
 public class ShowRateMe : MonoBehaviour {
 	
 	/// <summary>
-	/// Opens the rating dialogue with debug mode off.
+	/// Opens the rating dialogue.
 	/// </summary>
 	public void Action() {
-		RateMePlugin.RateMeModule.Instance.ShowDialogue(isDebug: false);
+		RateMeDialog.Instance.AskRate();
 	}
 }

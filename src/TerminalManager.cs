@@ -51,7 +51,7 @@ public class TerminalManager : MonoBehaviour {
         // Drop counts only within one world unit of the target.
         if (distance < 1)
         {
-            if (gameMode == EnumsOfGame.GameMode.StandartMode)
+            if (gameMode == EnumsOfGame.GameMode.Hard)
                 PlaySound("csh-2");
             else
                 terminal.AutoFill();

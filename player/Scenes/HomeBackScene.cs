@@ -1,0 +1,10 @@
+// HomeBackScene as its scene file would hold it.
+using UnityEngine;
+
+public static partial class SceneBuilders
+{
+    static void HomeBackScene()
+    {
+        Camera();
+    }
+}

@@ -1,0 +1,10 @@
+// HomeScene as its scene file would hold it.
+using UnityEngine;
+
+public static partial class SceneBuilders
+{
+    static void HomeScene()
+    {
+        Camera();
+    }
+}

@@ -1,0 +1,10 @@
+// SlicingScene as its scene file would hold it.
+using UnityEngine;
+
+public static partial class SceneBuilders
+{
+    static void SlicingScene()
+    {
+        Camera();
+    }
+}

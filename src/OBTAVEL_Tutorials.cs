@@ -1,0 +1,277 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+
+namespace OBTAVEL_Tutorials
+{
+    public enum Directions
+    {
+        Left,
+        Right,
+        Up,
+        Down
+    }
+
+    /// <summary>
+    /// A finger hint. Play shows a finger and runs the step's gesture on it with DOTween; Stop
+    /// kills the tweens and removes the finger. With a finite loop count the finger goes away by
+    /// itself after the last loop and the step's OnComplete runs.
+    /// </summary>
+    public class FingerTutorial
+    {
+        private Step step;
+        private GameObject finger;
+        private Sequence sequence;
+
+        public FingerTutorial(Step step)
+        {
+            this.step = step;
+        }
+
+        /// <summary>
+        /// Does nothing while the finger is already shown.
+        /// </summary>
+        public void Play()
+        {
+            if (finger != null)
+                return;
+
+            finger = new GameObject("TutorialFinger");
+            SpriteRenderer renderer = finger.AddComponent<SpriteRenderer>();
+            renderer.sprite = Sprite.Placeholder("finger");
+            renderer.sortingOrder = 100;
+            FingerObject holder = finger.AddComponent<FingerObject>();
+
+            sequence = step.Build(finger.transform, holder);
+            sequence.SetLoops(step.Loops, step.LoopType).OnComplete(() =>
+            {
+                Stop();
+                step.Complete();
+            });
+            holder.sequence = sequence;
+        }
+
+        public void Stop()
+        {
+            if (sequence != null)
+            {
+                sequence.Kill();
+                sequence = null;
+            }
+            if (finger != null)
+            {
+                UnityEngine.Object.Destroy(finger);
+            }
+            finger = null;
+        }
+    }
+
+    /// <summary>
+    /// Sits on the finger: keeps it on a followed target and kills its tweens when a scene load
+    /// destroys it.
+    /// </summary>
+    public class FingerObject : MonoBehaviour
+    {
+        public Sequence sequence;
+        public Transform follow;
+
+        void LateUpdate()
+        {
+            if (follow != null)
+                transform.position = follow.position;
+        }
+
+        void OnDestroy()
+        {
+            if (sequence != null)
+                sequence.Kill();
+        }
+    }
+
+    /// <summary>
+    /// One gesture of a finger hint. Plays once unless SetLoops says otherwise; -1 repeats until
+    /// stopped.
+    /// </summary>
+    public abstract class Step
+    {
+        protected const float PressScale = 0.8f;
+        protected const float PressTime = 0.15f;
+        protected const float PauseTime = 0.4f;
+
+        public int Loops { get; private set; }
+        public LoopType LoopType { get; private set; }
+        private Action onComplete;
+
+        protected Step()
+        {
+            Loops = 1;
+            LoopType = LoopType.Restart;
+        }
+
+        public Step SetLoops(int loops, LoopType loopType = LoopType.Restart)
+        {
+            Loops = loops;
+            LoopType = loopType;
+            return this;
+        }
+
+        /// <summary>
+        /// Runs when the last loop ends; never with endless loops.
+        /// </summary>
+        public Step OnComplete(Action action)
+        {
+            onComplete = action;
+            return this;
+        }
+
+        public void Complete()
+        {
+            if (onComplete != null)
+                onComplete();
+        }
+
+        /// <summary>
+        /// Places the finger and builds one run of the gesture.
+        /// </summary>
+        public abstract Sequence Build(Transform finger, FingerObject holder);
+
+        /// <summary>
+        /// Press at from, move to to, release and wait.
+        /// </summary>
+        protected static Sequence PressAndMove(Transform finger, Vector3 from, Vector3 to, float duration)
+        {
+            finger.position = from;
+            Sequence seq = DOTween.Sequence();
+            seq.Append(finger.DOScale(PressScale, PressTime));
+            seq.Append(finger.DOMove(to, duration).SetEase(Ease.InOutSine));
+            seq.Append(finger.DOScale(1, PressTime));
+            seq.AppendInterval(PauseTime);
+            return seq;
+        }
+    }
+
+    /// <summary>
+    /// Presses and releases on a point.
+    /// </summary>
+    public class Tap : Step
+    {
+        private Vector3 position;
+        private Transform target;
+        private bool follow;
+
+        public Tap(Vector3 position)
+        {
+            this.position = position;
+        }
+
+        /// <summary>
+        /// With follow the finger stays on the target as it moves; without, it taps where the
+        /// target is now.
+        /// </summary>
+        public Tap(Transform target, bool follow = true)
+        {
+            this.target = target;
+            this.follow = follow;
+            position = target.position;
+        }
+
+        public override Sequence Build(Transform finger, FingerObject holder)
+        {
+            finger.position = position;
+            if (follow)
+                holder.follow = target;
+
+            Sequence seq = DOTween.Sequence();
+            seq.Append(finger.DOScale(PressScale, PressTime));
+            seq.Append(finger.DOScale(1, PressTime));
+            seq.AppendInterval(PauseTime);
+            return seq;
+        }
+    }
+
+    /// <summary>
+    /// Presses on from, carries it to to and lets go.
+    /// </summary>
+    public class DragNDrop : Step
+    {
+        private Vector3 from, to;
+        private float duration;
+
+        public DragNDrop(Vector3 from, Vector3 to, float duration = 0.5f)
+        {
+            this.from = from;
+            this.to = to;
+            this.duration = duration;
+        }
+
+        public override Sequence Build(Transform finger, FingerObject holder)
+        {
+            return PressAndMove(finger, from, to, duration);
+        }
+    }
+
+    /// <summary>
+    /// A bare move from from to to along a DOTween path, with no press or release, so a Yoyo loop
+    /// swipes back and forth.
+    /// </summary>
+    public class Drag : Step
+    {
+        private Vector3 from, to;
+        private float duration;
+        private PathType pathType;
+        private PathMode pathMode;
+
+        public Drag(Vector3 from, Vector3 to, float duration, PathType pathType, PathMode pathMode)
+        {
+            this.from = from;
+            this.to = to;
+            this.duration = duration;
+            this.pathType = pathType;
+            this.pathMode = pathMode;
+        }
+
+        public override Sequence Build(Transform finger, FingerObject holder)
+        {
+            finger.position = from;
+            Sequence seq = DOTween.Sequence();
+            seq.Append(finger.DOPath(new Vector3[] { from, to }, duration, pathType, pathMode));
+            return seq;
+        }
+    }
+
+    /// <summary>
+    /// A swipe through position in the given direction.
+    /// </summary>
+    public class Swipe : Step
+    {
+        private const float Length = 2f;
+        private Vector3 position;
+        private Directions direction;
+
+        public Swipe(Vector3 position, Directions direction)
+        {
+            this.position = position;
+            this.direction = direction;
+        }
+
+        public override Sequence Build(Transform finger, FingerObject holder)
+        {
+            Vector3 dir = Vector3.left;
+            switch (direction)
+            {
+                case Directions.Right:
+                    dir = Vector3.right;
+                    break;
+                case Directions.Up:
+                    dir = Vector3.up;
+                    break;
+                case Directions.Down:
+                    dir = Vector3.down;
+                    break;
+            }
+
+            Vector3 half = dir * (Length * 0.5f);
+            return PressAndMove(finger, position - half, position + half, 0.5f);
+        }
+    }
+}

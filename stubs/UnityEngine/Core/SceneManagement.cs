@@ -1,0 +1,97 @@
+// Stand-in for Unity's UnityEngine.SceneManagement (Unity can't be had here): scenes are builders registered with Host.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+    public struct Scene
+    {
+        internal string m_name;
+        internal int m_index;
+        public string name => m_name ?? "";
+        public int buildIndex => m_name == null ? -1 : m_index;
+        public bool isLoaded => m_name != null;
+        public bool IsValid() => m_name != null;
+    }
+
+    public static class SceneManager
+    {
+        static readonly List<string> names = new List<string>();
+        static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+        static readonly List<Pending> pending = new List<Pending>();
+        static Scene active;
+
+        sealed class Pending { public string name; public LoadSceneMode mode; public AsyncOperation op; }
+
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        internal static void Register(string name, Action build)
+        {
+            if (!builders.ContainsKey(name)) names.Add(name);
+            builders[name] = build;
+        }
+
+        public static Scene GetActiveScene() => active;
+        public static int sceneCountInBuildSettings => names.Count;
+
+        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
+        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { if (Check(sceneName)) pending.Add(new Pending { name = sceneName, mode = mode }); }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            if (!Check(sceneName)) return null;
+            var op = new AsyncOperation();
+            pending.Add(new Pending { name = sceneName, mode = mode, op = op });
+            return op;
+        }
+
+        static string NameOf(int index) => index >= 0 && index < names.Count ? names[index] : "#" + index;
+        static bool Check(string name)
+        {
+            if (name != null && builders.ContainsKey(name)) return true;
+            Host.Log("error: Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+            return false;
+        }
+
+        // End of frame: plain loads happen now; async loads advance 0.3 per frame up to 0.9, then load.
+        internal static void ProcessPending()
+        {
+            foreach (var p in pending.ToArray())
+            {
+                if (!pending.Contains(p)) continue;
+                if (p.op != null)
+                {
+                    if (p.op.m_progress < 0.9f) { p.op.m_progress = Math.Min(0.9f, p.op.m_progress + 0.3f); continue; }
+                    if (!p.op.allowSceneActivation) continue;
+                }
+                pending.Remove(p);
+                LoadNow(p.name, p.mode);
+                p.op?.Complete();
+            }
+        }
+
+        internal static void LoadNow(string name, LoadSceneMode mode)
+        {
+            if (!Check(name)) return;
+            var scene = new Scene { m_name = name, m_index = names.IndexOf(name) };
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (var go in Engine.objects.ToArray())
+                    if (!go.destroyed && !go.dontDestroy && ReferenceEquals(go.transform.par, null)) Engine.DestroyNow(go);
+                active = scene;
+            }
+            Host.Log("scene: " + name);
+            Engine.Build(builders[name]);
+            sceneLoaded?.Invoke(scene, mode);
+        }
+
+        internal static void Reset() { pending.Clear(); active = default; }
+    }
+}

@@ -1,0 +1,130 @@
+// Stand-in for Unity's audio, Animator and TextAsset (Unity can't be had here); they only hold state and log what plays.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length { get; private set; }
+
+        AudioClip() { }
+
+        public static AudioClip Placeholder(string name, float length)
+        {
+            return new AudioClip { name = name, length = length };
+        }
+    }
+
+    // Play logs "sound: NAME" ("music: NAME" when looping); it plays for clip.length of real time,
+    // as Unity's audio ignores Time.timeScale.
+    public class AudioSource : Behaviour
+    {
+        float start;
+        float pausedAt = -1;
+        bool playing;
+
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public float volume { get; set; } = 1;
+        public bool mute { get; set; }
+
+        public bool isPlaying
+        {
+            get
+            {
+                if (!playing || pausedAt >= 0) return false;
+                if (!loop && (clip == null || Time.unscaledTime - start >= clip.length)) playing = false;
+                return playing;
+            }
+        }
+
+        public float time
+        {
+            get
+            {
+                if (!playing || clip == null) return 0;
+                float t = (pausedAt >= 0 ? pausedAt : Time.unscaledTime) - start;
+                return loop && clip.length > 0 ? t % clip.length : System.Math.Min(t, clip.length);
+            }
+        }
+
+        public void Play()
+        {
+            if (clip == null || !isActiveAndEnabled) return;
+            Host.Log((loop ? "music: " : "sound: ") + clip.name);
+            playing = true;
+            pausedAt = -1;
+            start = Time.unscaledTime;
+        }
+
+        public void PlayOneShot(AudioClip oneShot)
+        {
+            if (oneShot == null || !isActiveAndEnabled) return;
+            Host.Log("sound: " + oneShot.name);
+        }
+
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { PlayOneShot(oneShot); }
+
+        public void Stop() { playing = false; pausedAt = -1; }
+
+        public void Pause()
+        {
+            if (isPlaying) pausedAt = Time.unscaledTime;
+        }
+
+        public void UnPause()
+        {
+            if (playing && pausedAt >= 0)
+            {
+                start += Time.unscaledTime - pausedAt;
+                pausedAt = -1;
+            }
+        }
+    }
+
+    public static class AudioListener
+    {
+        public static bool pause { get; set; }
+        public static float volume { get; set; } = 1;
+    }
+
+    public class TextAsset : Object
+    {
+        public string text { get; private set; }
+
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { this.text = text; }
+
+        public override string ToString() => text;
+    }
+
+    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
+    // Holds parameters only; no animation is played.
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+
+        public float speed { get; set; } = 1;
+        public AnimatorUpdateMode updateMode { get; set; }
+
+        public void SetTrigger(string name) { bools[name] = true; }
+        public void ResetTrigger(string name) { bools[name] = false; }
+        public void SetBool(string name, bool value) { bools[name] = value; }
+        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
+        public void SetInteger(string name, int value) { ints[name] = value; }
+        public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
+    }
+}
+
+namespace UnityEngine.Video
+{
+    public class VideoPlayer : Behaviour
+    {
+    }
+}
