@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class Animal : MonoBehaviour
 {
-    public static System.Action On_EndFly;
+    public static System.Action On_EndFly = delegate { };
     /// <summary>
     /// Static, so every Animal shares the Animator of whichever instance ran Awake last.
     /// </summary>
@@ -103,7 +103,7 @@ public class Animal : MonoBehaviour
                         isFly = !isFly;
                         _animator.speed = 1;
                     });
-                    // Raised when the lift ends, not on landing; throws if nobody subscribed.
+                    // Raised when the lift ends, not on landing.
                     On_EndFly();
                 });
 

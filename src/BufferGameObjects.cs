@@ -15,20 +15,15 @@ public class BufferGameObjects : MonoBehaviour {
 
     private Dictionary<SaveObjects, GameObject> buffer = new Dictionary<SaveObjects, GameObject>();
 
-    static bool created = false;
-
     /// <summary>
-    /// Only the first instance survives; later ones destroy themselves but still overwrite Instance
-    /// first.
+    /// Only the first instance survives and stays Instance; later ones destroy themselves.
     /// </summary>
     void Awake()
     {
-        Instance = this;
-
-        if (!created)
+        if (Instance == null)
         {
+            Instance = this;
             DontDestroyOnLoad(this.gameObject);
-            created = true;
         }
         else
         {

@@ -24,7 +24,7 @@ public class Fllip : MonoBehaviour
         // Converts the screen point into bookCenter local space using the main camera.
         RectTransformUtility.ScreenPointToLocalPointInRectangle(bookCenter, eventData.position, Camera.main, out localPosition);
 
-        if (localPosition.x < bookCenter.position.x)
+        if (localPosition.x < bookCenter.rect.center.x)
         {
             bookController.OnMouseDragLeftPage();
         }

@@ -92,15 +92,14 @@ public class GameTaskController : MonoBehaviour
             }
 
             // Each catalog good in the main group that is not yet a task replaces the first task
-            // slot whose sprite differs from it. Later goods can overwrite earlier replacements,
-            // since slot 0 usually differs.
+            // slot that does not hold a catalog good, so every pick keeps its own slot.
             for (int i = 0; i < goodsInCatalog.Count; i++)
             {
                 if (listProduct[0].sprites.Contains(goodsInCatalog[i]) && !mainDepartmentTask.Contains(goodsInCatalog[i]))
                 {
                     for (int j = 0; j < mainDepartmentTask.Count; j++)
                     {
-                        if (mainDepartmentTask[j] != goodsInCatalog[i])
+                        if (!goodsInCatalog.Contains(mainDepartmentTask[j]))
                         {
                             mainDepartmentTask[j] = goodsInCatalog[i];
                             break;

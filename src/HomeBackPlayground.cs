@@ -99,7 +99,7 @@ public class HomeBackPlayground : MonoBehaviour {
     {
         AudioController.Release(true);
         // One of these lines is played through PlaySound with index 0 before returning home.
-        string [] sounds = {"hp - 17","hp-18","hp-19"};
+        string [] sounds = {"hp-17","hp-18","hp-19"};
         hippo.state.SetAnimation(1, "SayCycle", true);
         DOVirtual.DelayedCall(AudioController.PlaySound(sounds, 0), () =>
         {

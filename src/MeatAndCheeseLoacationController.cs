@@ -147,12 +147,11 @@ public class MeatAndCheeseLoacationController : MonoBehaviour
         return false;
     }
     /// <summary>
-    /// The loop is bounded by the cheese count for both types. A meat sprite whose index is at or
-    /// beyond that count is never found and gives -1.
+    /// The loop is bounded by the count of the list for the given type; an unknown sprite gives -1.
     /// </summary>
     public int GetIdBySprite(Sprite sprite, EnumsOfGame.TypeProduct type)
     {
-        for (int i = 0; i < allProductsCheese.Count; i++)
+        for (int i = 0; i < (type == EnumsOfGame.TypeProduct.Meat ? allProductsMeat.Count : allProductsCheese.Count); i++)
         {
             if (type == EnumsOfGame.TypeProduct.Cheese)
             {

@@ -485,7 +485,7 @@ public class PlaygroundController : MonoBehaviour {
                 DOVirtual.DelayedCall(delay, () => {
                     ShoppingGame.SetActive(false);
                     _payMethod = PayMethods.terminal;
-                    terminal.gameObject.SetActive(true);
+                    terminal.StartGame(cashRegister.GetCostAll);
                     TerminalManager.FinishedEvent += PayingEnd;
                 });
             }

@@ -65,7 +65,7 @@ public class RoadController : MonoBehaviour
 
       // Coming from the department means the trip home, so the packages show and the scene is
       // mirrored horizontally.
-      if((Scenes)BufferManager.GetVar(BufferManager.Vars.PreviousScene) == Scenes.MainDepartmentScene)
+      if((Scenes)BufferManager.GetVar(BufferManager.Vars.PreviousScene) != Scenes.MainDepartmentScene)
       {
         background.sprite = sprites[0];
       }
@@ -93,7 +93,7 @@ public class RoadController : MonoBehaviour
 
     if (e.Data.name == "Journey2End")
     {
-      if((Scenes)BufferManager.GetVar(BufferManager.Vars.PreviousScene) == Scenes.MainDepartmentScene)
+      if((Scenes)BufferManager.GetVar(BufferManager.Vars.PreviousScene) != Scenes.MainDepartmentScene)
       {
         SceneLoader.Instance.SwitchToScene(Scenes.MainDepartmentScene, SceneLoader.TransitionMethod.Default);
       }
@@ -106,7 +106,7 @@ public class RoadController : MonoBehaviour
 
   private void GoToMarket()
   {
-    if((Scenes)BufferManager.GetVar(BufferManager.Vars.PreviousScene) == Scenes.MainDepartmentScene)
+    if((Scenes)BufferManager.GetVar(BufferManager.Vars.PreviousScene) != Scenes.MainDepartmentScene)
     {
       // Swaps the background to the other location for the second leg.
       background.sprite = sprites[1];

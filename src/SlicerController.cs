@@ -81,7 +81,7 @@ public class SlicerController : MonoBehaviour
             SceneSlicingController.Instance.AddPackagInTrolley(_objectSlicing.GetId, _objectSlicing._type);
             // Cleared only when the fly-out ends, so Busy stays true for that second.
             _objectSlicing = null;
-            SceneSlicingController.Instance.GameState = SceneSlicingController.GameStates.Start;
+            SceneSlicingController.Instance.GameState = SceneSlicingController.GameStates.Idle;
         });
 
     }

@@ -13,12 +13,14 @@ public class TaskTable : MonoBehaviour
      /// rows.
      /// </summary>
      public List<GameObject> taskObjects;
+     MeatAndCheeseLoacationController _baseController;
 	
 	/*
      * Инциализация задачи (количества и виды продуктов)
 	 */
      public void Init(List<MeatAndCheeseLoacationController.StructTask> task, MeatAndCheeseLoacationController baseController)
 	{		
+		_baseController = baseController;
 		for (int i = 0; i < taskObjects.Count; i++)
 		{
 			taskObjects[i].transform.GetChild(0).GetComponent<Image>().sprite = baseController.GetSpriteByIdForTable(task[i].ID, task[i].type);					
@@ -72,7 +74,7 @@ public class TaskTable : MonoBehaviour
 		{
 			// A row is matched by sprite reference, so every row showing the same sprite gets a
 			// tick.
-			if (MeatAndCheeseDepartmentController.Instance.GetSpriteByIdForTable(id, type) == taskObjects[i].transform.GetChild(0).GetComponent<Image>().sprite)
+			if (_baseController.GetSpriteByIdForTable(id, type) == taskObjects[i].transform.GetChild(0).GetComponent<Image>().sprite)
 			{
 				taskObjects[i].transform.DOPunchScale(Vector3.one * 1.3f, durationScale, 3, 0f).OnComplete(()=> 
 				{

@@ -81,11 +81,6 @@ public class TerminalManager : MonoBehaviour {
 
 
 
-    public void Start() {
-        // Fixed amount on start; StartGame sets the target shown on the task display.
-        StartGame(2967);
-    }
-
     public void StartGame(int count) {
         this.count = count;
 

@@ -29,7 +29,16 @@ public static partial class SceneBuilders
         GameObject bar = Make("LoadingBar", loading.transform);
         bar.AddComponent<Image>();
         bar.AddComponent<LoadingIndicator>();
+
+        MenuPanels(menuController, canvas);
+        MenuButtons(menuController, canvas);
     }
+
+    /// <summary>Settings, language, pause, quit and rate (MainMenuScene.Panels.cs).</summary>
+    static partial void MenuPanels(MenuController menu, GameObject canvas);
+
+    /// <summary>Links, purchase, ads layout, push canvas and the sprite buttons (MainMenuScene.Buttons.cs).</summary>
+    static partial void MenuButtons(MenuController menu, GameObject canvas);
 
     static void PlayButton(Transform parent, string name, EnumsOfGame.GameMode mode, MainMenuController mainMenu)
     {

@@ -40,6 +40,11 @@ namespace FenveFen
             }
         }
 
+        void OnDestroy()
+        {
+            Unsubscribe();
+        }
+
         void Subscribe()
         {
             AdsInterop.OnBannerEvent += AdsInterop_OnBannerEvent;

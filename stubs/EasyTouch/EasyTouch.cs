@@ -68,7 +68,7 @@ public class EasyTouch
             deltaPosition = delta, pickedObject = Pick(pos)
         };
         if (phase == 1) touchStart?.Invoke(g);
-        else if (phase == 2) touchDown?.Invoke(g);
+        if (phase != 3) touchDown?.Invoke(g); // as EasyTouch: every frame the finger is down, the first one too
         else touchUp?.Invoke(g);
     }
 

@@ -48,6 +48,7 @@ namespace UnityEngine
         public bool OverlapPoint(Vector2 point)
         {
             if (destroyed || !m_enabled || !gameObject.activeInHierarchy) return false;
+            if (transform.lossyScale.x == 0 || transform.lossyScale.y == 0) return false; // squashed to nothing: covers no point
             Vector3 l = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
             return ContainsLocal(new Vector2(l.x, l.y) - offset);
         }
