@@ -86,9 +86,9 @@ public class VegetablesAndFruitsSceneTutorial : TutorialManager
             tapLibrasButtonsCheck = null;
             _check = check;
 
-            // Hard mode shows a drag from the label to the bag's first child; Easy mode only
-            // shows a tap on the label.
-            if (gameMode == EnumsOfGame.GameMode.Hard)
+            // Easy mode shows a drag from the label to the bag's first child; other modes only
+            // show a tap on the label.
+            if (gameMode == EnumsOfGame.GameMode.Easy)
                 dragCheck = new FingerTutorial(new DragNDrop(_check.position, VegetablesAndFruitsSceneController.Instance.Packege.transform.GetChild(0).position).SetLoops(-1));
             else
                 dragCheck = new FingerTutorial(new Tap(_check.position).SetLoops(-1));

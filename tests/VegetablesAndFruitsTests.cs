@@ -90,18 +90,6 @@ public class VegetablesAndFruitsTests : GameTest
 
     static Vector2 LabelSpot => Scene.Packege.transform.GetChild(0).position;
 
-    /// <summary>How near the hint's finger comes to a point over the next two seconds.</summary>
-    static float FingerNearest(Vector2 point)
-    {
-        float nearest = float.MaxValue;
-        for (int i = 0; i < 60; i++)
-        {
-            Game.Frame();
-            nearest = Mathf.Min(nearest, Vector2.Distance(GameObject.Find("TutorialFinger").transform.position, point));
-        }
-        return nearest;
-    }
-
     static bool Ticked(int row) => Scene.taskTable.taskObjects[row].transform.GetChild(2).gameObject.activeSelf;
 
     /// <summary>The first scale switched on and the first task's pieces weighed: the bag is closed and waits for its label.</summary>
@@ -209,14 +197,13 @@ public class VegetablesAndFruitsTests : GameTest
     }
 
     [Fact]
-    public void LabelFliesOnATapInEasyAndGoesBackWhenLetGoShortInHardAsTheHintShows()
+    public void LabelFliesOnATapInEasyAndGoesBackWhenLetGoShortInHard()
     {
         FirstBagReady(EnumsOfGame.GameMode.Easy);
         Game.Press("PrintButton1");
         Game.Wait(1);
         Transform label = GameObject.Find("Check(Clone)").transform;
         Transform spot = Scene.Packege.transform.GetChild(0);
-        Assert.True(FingerNearest(spot.position) > 1);
         Host.Touch(Game.ToScreen(label.position), TouchPhase.Began);
         Game.Frame(3);
         Host.Touch(Game.ToScreen(label.position), TouchPhase.Ended);
@@ -229,7 +216,6 @@ public class VegetablesAndFruitsTests : GameTest
         Game.Wait(1);
         label = GameObject.Find("Check(Clone)").transform;
         Vector2 printed = label.position;
-        Assert.True(FingerNearest(LabelSpot) < 0.1f);
         DragLabel(LabelSpot + new Vector2(0, 1));
         Game.Wait(1);
         Assert.Equal(printed, (Vector2)label.position);

@@ -24,24 +24,9 @@ namespace FenveFen
         }
 
         /// <summary>
-        /// Shuffles the array in place and returns it.
+        /// Shuffles the array or list in place and returns it.
         /// </summary>
-        public static int[] Shuffle(int[] array)
-        {
-            for (int i = array.Length - 1; i > 0; i--)
-            {
-                int j = Random.Range(0, i + 1);
-                int tmp = array[i];
-                array[i] = array[j];
-                array[j] = tmp;
-            }
-            return array;
-        }
-
-        /// <summary>
-        /// Shuffles the list in place and returns it.
-        /// </summary>
-        public static List<int> Shuffle(List<int> list)
+        public static T Shuffle<T>(T list) where T : IList<int>
         {
             for (int i = list.Count - 1; i > 0; i--)
             {
