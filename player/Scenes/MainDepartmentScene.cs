@@ -145,7 +145,6 @@ public static partial class SceneBuilders
     {
         GameObject go = Make("Trolley", pg.trolleyParent);
         Art(go, "trolley", 2, 1.5f).sortingOrder = 5;
-        go.GetComponent<Collider2D>().enabled = false;
         pg.playersAnimators.Add(go.AddComponent<Animator>());
         TrolleyController trolley = go.AddComponent<TrolleyController>();
         trolley.goodsInTrolley = new List<GoodController>();
