@@ -12,7 +12,7 @@ public class MainMenuTests : GameTest
         Assert.Contains("music: GameBackground", Printed);
         Assert.Equal(1, PlayerPrefs.GetInt("countOfOpenGame"));
         Game.Wait(3.5f);
-        Assert.Equal(3f, GameObject.Find("PeppaLogo").transform.position.y, 3);
+        Assert.Equal(3f, GameObject.Find("Logo").transform.position.y, 3);
         Assert.DoesNotContain("push: init", Printed);
         Game.Wait(1f);
         Assert.Contains("push: init", Printed);

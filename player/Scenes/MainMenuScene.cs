@@ -8,7 +8,7 @@ public static partial class SceneBuilders
     {
         Camera();
         GameObject menu = Make("Menu");
-        GameObject logo = Make("PeppaLogo", menu.transform, 0, 9);
+        GameObject logo = Make("Logo", menu.transform, 0, 9);
         Art(logo, "logo", 6, 3, false);
         GameObject car = Make("Car", menu.transform, -5, -3);
         Art(car, "car", 3, 2, false);
