@@ -22,8 +22,6 @@ public static class AdsInterop
     public static AdPosition GetBannerPosition() => AdPosition.Bottom_Centered;
 
     public static void RaiseBannerEvent(string net, bool available) => OnBannerEvent?.Invoke(net, available);
-    public static void RaiseInterstitialEvent(string net, bool available) => OnInterstitialEvent?.Invoke(net, available);
-    public static void RaiseNativeEvent(string net, bool available) => OnNativeEvent?.Invoke(net, available);
     public static void RaiseRewardedEvent(string net, bool available) => OnRewardedEvent?.Invoke(net, available);
     public static void RaiseHideBannerAd() => OnHideBannerAd?.Invoke();
     public static void RaiseShowBannerAd(bool shown) => OnShowBannerAd?.Invoke(shown);

@@ -252,13 +252,6 @@ namespace DG.Tweening
 
         public static Sequence Sequence() => new Sequence();
 
-        public static int KillAll(bool complete = false)
-        {
-            var all = tweens.ToArray();
-            foreach (var t in all) t.Kill(complete);
-            return all.Length;
-        }
-
         // Kills every tween without callbacks; destroy also resets the settings (timeScale).
         public static void Clear(bool destroy = false)
         {

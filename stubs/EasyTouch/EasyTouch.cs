@@ -3,10 +3,7 @@ using UnityEngine;
 
 public class Gesture
 {
-    public int fingerIndex;
-    public int touchCount;
     public Vector2 position;
-    public Vector2 startPosition;
     public Vector2 deltaPosition;
     public GameObject pickedObject;
 
@@ -26,7 +23,7 @@ public class EasyTouch
     static TouchDownHandler touchDown;
     static TouchUpHandler touchUp;
     static bool down;
-    static Vector2 startPos, lastPos;
+    static Vector2 lastPos;
 
     public static event TouchStartHandler On_TouchStart { add { Hook(); touchStart += value; } remove { touchStart -= value; } }
     public static event TouchDownHandler On_TouchDown { add { Hook(); touchDown += value; } remove { touchDown -= value; } }
@@ -43,8 +40,7 @@ public class EasyTouch
     {
         int phase; // 0 none, 1 began, 2 held, 3 ended
         Vector2 pos;
-        int count = Input.touchCount;
-        if (count > 0)
+        if (Input.touchCount > 0)
         {
             Touch t = Input.GetTouch(0);
             pos = t.position;
@@ -53,19 +49,17 @@ public class EasyTouch
         else
         {
             pos = Input.mousePosition;
-            count = 1;
             phase = Input.GetMouseButtonDown(0) ? 1 : Input.GetMouseButtonUp(0) ? 3 : Input.GetMouseButton(0) ? 2 : 0;
         }
         if (phase == 0 || phase != 1 && !down) { down = false; return; }
-        if (phase == 1) startPos = lastPos = pos;
+        if (phase == 1) lastPos = pos;
         Vector2 delta = pos - lastPos;
         lastPos = pos;
         down = phase != 3;
         if (touchStart == null && touchDown == null && touchUp == null) return;
         var g = new Gesture
         {
-            fingerIndex = 0, touchCount = count, position = pos, startPosition = startPos,
-            deltaPosition = delta, pickedObject = Pick(pos)
+            position = pos, deltaPosition = delta, pickedObject = Pick(pos)
         };
         if (phase == 1) touchStart?.Invoke(g);
         if (phase != 3) touchDown?.Invoke(g); // as EasyTouch: every frame the finger is down, the first one too

@@ -10,21 +10,19 @@ namespace Spine
         public readonly List<(string name, float time)> events = new List<(string name, float time)>();
         public Animation(string name, float duration) { Name = name; Duration = duration; }
         public string Name { get; }
-        public float Duration { get; set; }
+        public float Duration { get; }
     }
 
     public class EventData
     {
         public string name;
         public EventData(string name) { this.name = name; }
-        public string Name => name;
     }
 
     public class Event
     {
-        public Event(float time, EventData data) { Time = time; Data = data; }
+        public Event(EventData data) { Data = data; }
         public EventData Data { get; }
-        public float Time { get; }
     }
 
     public delegate void TrackEntryDelegate(TrackEntry trackEntry);
@@ -32,12 +30,10 @@ namespace Spine
 
     public class TrackEntry
     {
-        public event TrackEntryDelegate Start, End, Complete;
-        public event TrackEntryEventDelegate Event;
+        public event TrackEntryDelegate End;
         public Animation Animation { get; internal set; }
-        public int TrackIndex { get; internal set; }
         public bool Loop { get; set; }
-        public float TimeScale { get; set; } = 1;
+        public float TimeScale { get; } = 1;
         public float TrackTime { get; set; }
         public float Delay { get; set; }
         internal TrackEntry next;
@@ -46,15 +42,11 @@ namespace Spine
         internal bool ended;        // replaced or cleared
         internal float wait;        // delay of an entry added to an empty track
 
-        internal void OnStart() => Start?.Invoke(this);
         internal void OnEnd() => End?.Invoke(this);
-        internal void OnComplete() => Complete?.Invoke(this);
-        internal void OnEvent(Event e) => Event?.Invoke(this, e);
     }
 
     public class AnimationState
     {
-        public event TrackEntryDelegate Start, End, Complete;
         public event TrackEntryEventDelegate Event;
         public float TimeScale { get; set; } = 1;
         readonly List<TrackEntry> tracks = new List<TrackEntry>();
@@ -68,14 +60,14 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry { Animation = Find(animationName), Loop = loop, TrackIndex = trackIndex };
+            var entry = new TrackEntry { Animation = Find(animationName), Loop = loop };
             SetCurrent(trackIndex, entry);
             return entry;
         }
 
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            var entry = new TrackEntry { Animation = Find(animationName), Loop = loop, TrackIndex = trackIndex, Delay = delay };
+            var entry = new TrackEntry { Animation = Find(animationName), Loop = loop, Delay = delay };
             var last = GetCurrent(trackIndex);
             if (last == null) { entry.wait = delay; SetCurrent(trackIndex, entry); return entry; }
             while (last.next != null) last = last.next;
@@ -83,17 +75,6 @@ namespace Spine
             if (last == tracks[trackIndex]) entry.switchAt = EndOf(last) + delay;
             return entry;
         }
-
-        public void ClearTrack(int trackIndex)
-        {
-            var cur = GetCurrent(trackIndex);
-            if (cur == null) return;
-            tracks[trackIndex] = null;
-            cur.next = null;
-            FireEnd(cur);
-        }
-
-        public void ClearTracks() { for (int i = 0; i < tracks.Count; i++) ClearTrack(i); }
 
         // When the current entry's animation ends: the end of its current loop, or its end (or now if already past it).
         static float EndOf(TrackEntry e)
@@ -111,10 +92,9 @@ namespace Spine
             tracks[index] = entry;
             if (old != null) { old.next = null; FireEnd(old); }
             if (entry.next != null) entry.next.switchAt = EndOf(entry) + entry.next.Delay;
-            entry.OnStart(); Start?.Invoke(entry);
         }
 
-        void FireEnd(TrackEntry e) { e.ended = true; e.OnEnd(); End?.Invoke(e); }
+        void FireEnd(TrackEntry e) { e.ended = true; e.OnEnd(); }
 
         public void Update(float delta)
         {
@@ -138,7 +118,7 @@ namespace Spine
             float t = e.TrackTime, end = t + d;
             e.TrackTime = end;
             if (e.finished || d < 0) return;
-            if (dur <= 0) { e.finished = !e.Loop; FireComplete(e); return; }
+            if (dur <= 0) { e.finished = !e.Loop; return; }
             int k = (int)Math.Floor(t / dur);
             if (!e.Loop && k >= 1) { e.finished = true; return; }
             while (true)
@@ -146,8 +126,6 @@ namespace Spine
                 float segStart = k * dur;
                 if (end < segStart + dur) { FireEvents(e, t - segStart, end - segStart, false); return; }
                 FireEvents(e, t - segStart, dur, true);
-                if (e.ended) return;
-                FireComplete(e);
                 if (e.ended) return;
                 if (!e.Loop) { e.finished = true; return; }
                 k++; t = k * dur;
@@ -160,37 +138,27 @@ namespace Spine
             {
                 if (ev.time >= from && (ev.time < to || inclusive && ev.time <= to))
                 {
-                    var evt = new Event(ev.time, new EventData(ev.name));
-                    e.OnEvent(evt); Event?.Invoke(e, evt);
+                    var evt = new Event(new EventData(ev.name));
+                    Event?.Invoke(e, evt);
                     if (e.ended) return;
                 }
             }
         }
-
-        void FireComplete(TrackEntry e) { e.OnComplete(); Complete?.Invoke(e); }
     }
 
     public class Slot
     {
-        public float R { get; set; } = 1;
-        public float G { get; set; } = 1;
-        public float B { get; set; } = 1;
-        public float A { get; set; } = 1;
-        public Slot(string name) { Name = name; }
-        public string Name { get; }
-        public void SetColor(Color c) { R = c.r; G = c.g; B = c.b; A = c.a; }
-        public void SetColor(Color32 c) { R = c.r / 255f; G = c.g / 255f; B = c.b / 255f; A = c.a / 255f; }
+        public void SetColor(Color32 c) { }
     }
 
     public class Skeleton
     {
         readonly Dictionary<string, Slot> slots = new Dictionary<string, Slot>();
-        public string Skin { get; private set; }
         public Slot FindSlot(string slotName)
         {
-            if (!slots.TryGetValue(slotName, out var s)) slots[slotName] = s = new Slot(slotName);
+            if (!slots.TryGetValue(slotName, out var s)) slots[slotName] = s = new Slot();
             return s;
         }
-        public void SetSkin(string skinName) { Skin = skinName; }
+        public void SetSkin(string skinName) { }
     }
 }

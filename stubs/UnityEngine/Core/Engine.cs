@@ -287,7 +287,6 @@ namespace UnityEngine
                 co.waitFrame = Time.frameCount;
                 co.waitEof = eofPass;
                 if (y is WaitForSeconds w) co.until = Time.time + w.seconds;
-                else if (y is WaitForSecondsRealtime wr) co.until = Time.unscaledTime + wr.seconds;
                 return;
             }
         }
@@ -300,7 +299,6 @@ namespace UnityEngine
             if (y is Coroutine other) return other.done;
             if (Time.frameCount <= co.waitFrame) return false;
             if (y is WaitForSeconds) return Time.time >= co.until;
-            if (y is WaitForSecondsRealtime) return Time.unscaledTime >= co.until;
             if (y is AsyncOperation op) return op.isDone;
             return true;
         }

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true) { foreach (var t in components) AddComponent(t); }
         internal GameObject(string name, bool raw)
         {
             this.name = name;
@@ -28,10 +27,8 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public bool activeSelf => selfActive;
         public bool activeInHierarchy => selfActive && !destroyed && (ReferenceEquals(tr.par, null) || tr.par.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -102,7 +99,6 @@ namespace UnityEngine
             foreach (var c in comps) if (c is T t && !c.destroyed) l.Add(t);
             return l.ToArray();
         }
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             var l = new List<T>();
@@ -122,12 +118,6 @@ namespace UnityEngine
             foreach (var c in g.comps) if (c is T t && !c.destroyed) { l.Add(t); if (first) return true; }
             foreach (var k in g.tr.kids) if (Gather(k.gameObject, inactive, l, first) && first) return true;
             return false;
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = tr; !ReferenceEquals(t, null); t = t.par)
-                if (t.gameObject.activeInHierarchy) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-            return default;
         }
 
         // ---- find ----
@@ -163,15 +153,11 @@ namespace UnityEngine
         public Transform transform => go.transform;
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -197,24 +183,8 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.InvokeEntry { mb = this, name = methodName, at = Time.time + time, rate = 0 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.InvokeEntry { mb = this, name = methodName, at = Time.time + time, rate = repeatRate });
-        public void CancelInvoke() { foreach (var e in Engine.invokes) if (ReferenceEquals(e.mb, this)) e.dead = true; }
-        public void CancelInvoke(string methodName) { foreach (var e in Engine.invokes) if (ReferenceEquals(e.mb, this) && e.name == methodName) e.dead = true; }
-        public bool IsInvoking() => Engine.invokes.Exists(e => ReferenceEquals(e.mb, this) && !e.dead);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(e => ReferenceEquals(e.mb, this) && !e.dead && e.name == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            if (m == null) { Host.Log("error: Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return Engine.StartCoroutine(this, e, methodName);
-        }
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => ReferenceEquals(c.root, routine));
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopCoroutines(this, c => ReferenceEquals(c, routine)); }
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.method == methodName);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
     }
 }

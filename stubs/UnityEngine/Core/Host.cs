@@ -21,7 +21,6 @@ namespace UnityEngine
         public static void Key(KeyCode key) => Input.QueueKey(key);
 
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
-        public static void RegisterResource(string path, Object asset) => resources[path] = asset;
         // The host's art for what the project's Resources folder would hold and nothing registered: made once on first load.
         public static Func<string, Object> MissingResource;
 

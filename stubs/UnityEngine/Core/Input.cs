@@ -26,9 +26,7 @@ namespace UnityEngine
         static Touch current;
         static Vector3 mouse;
 
-        public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount => touching ? 1 : 0;
-        public static Touch[] touches => touching ? new[] { current } : new Touch[0];
         public static Touch GetTouch(int index)
         {
             if (!touching || index != 0) throw new System.ArgumentException("Index out of bounds.");
@@ -39,8 +37,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && touching && current.phase != TouchPhase.Ended && current.phase != TouchPhase.Canceled;
         public static bool GetMouseButtonUp(int button) => button == 0 && touching && (current.phase == TouchPhase.Ended || current.phase == TouchPhase.Canceled);
         public static bool GetKeyDown(KeyCode key) => keysNow.Contains(key);
-        public static bool GetKey(KeyCode key) => keysNow.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => keysPrev.Contains(key) && !keysNow.Contains(key);
 
         internal static void Queue(Vector2 pos, TouchPhase phase) => touchQueue.Enqueue(new KeyValuePair<Vector2, TouchPhase>(pos, phase));
         internal static void QueueKey(KeyCode key) => keyQueue.Add(key);

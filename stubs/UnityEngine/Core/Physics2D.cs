@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f;
         public bool orthographic = true;
-        public float aspect => (float)Screen.width / Screen.height;
 
         public static Camera main
         {
@@ -40,10 +39,8 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
 
         internal abstract bool ContainsLocal(Vector2 p);
-        internal abstract Vector2[] LocalCorners();
 
         public bool OverlapPoint(Vector2 point)
         {
@@ -51,19 +48,6 @@ namespace UnityEngine
             if (transform.lossyScale.x == 0 || transform.lossyScale.y == 0) return false; // squashed to nothing: covers no point
             Vector3 l = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
             return ContainsLocal(new Vector2(l.x, l.y) - offset);
-        }
-
-        // Axis-aligned world bounds of the shape's corners.
-        public Bounds bounds
-        {
-            get
-            {
-                var corners = LocalCorners();
-                Vector3 p0 = transform.TransformPoint(corners[0] + offset);
-                var b = new Bounds(p0, Vector3.zero);
-                foreach (var c in corners) b.Encapsulate(transform.TransformPoint(c + offset));
-                return b;
-            }
         }
 
         internal Bounds? SpriteBounds()
@@ -85,11 +69,6 @@ namespace UnityEngine
         }
 
         internal override bool ContainsLocal(Vector2 p) => Math.Abs(p.x) <= Math.Abs(size.x) / 2f && Math.Abs(p.y) <= Math.Abs(size.y) / 2f;
-        internal override Vector2[] LocalCorners()
-        {
-            float x = size.x / 2f, y = size.y / 2f;
-            return new[] { new Vector2(-x, -y), new Vector2(x, -y), new Vector2(x, y), new Vector2(-x, y) };
-        }
     }
 
     public sealed class PolygonCollider2D : Collider2D
@@ -113,7 +92,6 @@ namespace UnityEngine
                     inside = !inside;
             return inside;
         }
-        internal override Vector2[] LocalCorners() => points.Length > 0 ? points : new[] { Vector2.zero };
     }
 
     public struct RaycastHit2D
@@ -127,26 +105,13 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int v) => new LayerMask { m_Mask = v };
-        public static int NameToLayer(string name) => Array.IndexOf(builtIn, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < builtIn.Length ? builtIn[layer] ?? "" : "";
-        public static int GetMask(params string[] names)
-        {
-            int m = 0;
-            foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
-
         // Enabled colliders on active objects under the point, topmost first (highest sortingOrder, then last added).
         static List<Collider2D> At(Vector2 point, int layerMask)
         {
@@ -166,16 +131,10 @@ namespace UnityEngine
         static int Order(Collider2D c) { var sr = c.GetComponent<SpriteRenderer>(); return sr != null ? sr.sortingOrder : 0; }
 
         // Only the zero-direction form (a point test at origin) is modelled; a direction is ignored.
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var hits = At(origin, layerMask);
             return hits.Count == 0 ? default : new RaycastHit2D { collider = hits[0], point = origin, distance = 0 };
         }
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, DefaultRaycastLayers);
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask) { var h = At(point, layerMask); return h.Count > 0 ? h[0] : null; }
-        public static Collider2D[] OverlapPointAll(Vector2 point) => OverlapPointAll(point, DefaultRaycastLayers);
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) => At(point, layerMask).ToArray();
     }
 }

@@ -11,9 +11,6 @@ namespace UnityEngine.SceneManagement
         internal string m_name;
         internal int m_index;
         public string name => m_name ?? "";
-        public int buildIndex => m_name == null ? -1 : m_index;
-        public bool isLoaded => m_name != null;
-        public bool IsValid() => m_name != null;
     }
 
     public static class SceneManager
@@ -34,16 +31,7 @@ namespace UnityEngine.SceneManagement
         }
 
         public static Scene GetActiveScene() => active;
-        public static int sceneCountInBuildSettings => names.Count;
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { if (Check(sceneName)) pending.Add(new Pending { name = sceneName, mode = mode }); }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (!Check(sceneName)) return null;
@@ -52,7 +40,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        static string NameOf(int index) => index >= 0 && index < names.Count ? names[index] : "#" + index;
         static bool Check(string name)
         {
             if (name != null && builders.ContainsKey(name)) return true;

@@ -41,7 +41,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-        public Transform root { get { var t = this; while (!ReferenceEquals(t.par, null)) t = t.par; return t; } }
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
@@ -58,15 +57,6 @@ namespace UnityEngine
             return cur;
         }
         public Transform FindChild(string n) => Find(n);
-        public int GetSiblingIndex() => ReferenceEquals(par, null) ? 0 : par.kids.IndexOf(this);
-        public void SetSiblingIndex(int i)
-        {
-            if (ReferenceEquals(par, null)) return;
-            par.kids.Remove(this);
-            par.kids.Insert(System.Math.Max(0, System.Math.Min(i, par.kids.Count)), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         // ---- TRS ----
         public Vector3 localPosition { get => lp; set => lp = value; }
@@ -85,9 +75,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 lossyScale => ReferenceEquals(par, null) ? ls : Vector3.Scale(par.lossyScale, ls);
-        public Vector3 right { get => rotation * Vector3.right; }
-        public Vector3 up { get => rotation * Vector3.up; }
-        public Vector3 forward { get => rotation * Vector3.forward; }
 
         public Vector3 TransformPoint(Vector3 p)
         {

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1;
-        public bool mute { get; set; }
 
         public bool isPlaying
         {
@@ -38,16 +36,6 @@ namespace UnityEngine
             }
         }
 
-        public float time
-        {
-            get
-            {
-                if (!playing || clip == null) return 0;
-                float t = (pausedAt >= 0 ? pausedAt : Time.unscaledTime) - start;
-                return loop && clip.length > 0 ? t % clip.length : System.Math.Min(t, clip.length);
-            }
-        }
-
         public void Play()
         {
             if (clip == null || !isActiveAndEnabled) return;
@@ -56,14 +44,6 @@ namespace UnityEngine
             pausedAt = -1;
             start = Time.unscaledTime;
         }
-
-        public void PlayOneShot(AudioClip oneShot)
-        {
-            if (oneShot == null || !isActiveAndEnabled) return;
-            Host.Log("sound: " + oneShot.name);
-        }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { PlayOneShot(oneShot); }
 
         public void Stop() { playing = false; pausedAt = -1; }
 
@@ -82,12 +62,6 @@ namespace UnityEngine
         }
     }
 
-    public static class AudioListener
-    {
-        public static bool pause { get; set; }
-        public static float volume { get; set; } = 1;
-    }
-
     public class TextAsset : Object
     {
         public string text { get; private set; }
@@ -104,21 +78,11 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public float speed { get; set; } = 1;
         public AnimatorUpdateMode updateMode { get; set; }
 
-        public void SetTrigger(string name) { bools[name] = true; }
-        public void ResetTrigger(string name) { bools[name] = false; }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
     }
 }
 

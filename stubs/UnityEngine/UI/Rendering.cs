@@ -3,63 +3,16 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material shared;
-        Material instance;
-        bool sharedSet;
-
         public bool enabled { get; set; } = true;
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-
-        public Material sharedMaterial
-        {
-            get
-            {
-                if (!sharedSet) { shared = Material.Default(); sharedSet = true; }
-                return shared;
-            }
-            set { shared = value; instance = null; sharedSet = true; }
-        }
-
-        // As in Unity, reading material makes this renderer its own copy.
-        public Material material
-        {
-            get
-            {
-                if (instance == null && sharedMaterial != null)
-                {
-                    instance = new Material(shared);
-                    instance.name = shared.name + " (Instance)";
-                    shared = instance;
-                }
-                return instance;
-            }
-            set { shared = value; instance = value; sharedSet = true; }
-        }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-
-        // The sprite's bounds scaled by the lossy scale, centred on the position (rotation ignored).
-        public override Bounds bounds
-        {
-            get
-            {
-                if (sprite == null) return new Bounds(transform.position, Vector3.zero);
-                Vector3 s = transform.lossyScale;
-                Bounds b = sprite.bounds;
-                Vector3 size = Vector3.Scale(b.size, s);
-                size = new Vector3(System.Math.Abs(size.x), System.Math.Abs(size.y), System.Math.Abs(size.z));
-                return new Bounds(transform.position + Vector3.Scale(b.center, s), size);
-            }
-        }
     }
 
     public class Sprite : Object
@@ -86,16 +39,7 @@ namespace UnityEngine
     {
         internal static Material Default() => new Material { name = "Sprites-Default" };
 
-        public Color color { get; set; } = Color.white;
-
         Material() { }
-
-        public Material(Material source)
-        {
-            if (source == null) return;
-            name = source.name;
-            color = source.color;
-        }
     }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -108,9 +52,7 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public static class RectTransformUtility

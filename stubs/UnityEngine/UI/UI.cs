@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
     }
 
     public class Image : Graphic
@@ -175,8 +174,6 @@ namespace UnityEngine.UI
         }
 
         public bool AnyTogglesOn() => toggles.Exists(t => t.isOn);
-
-        public IEnumerable<Toggle> ActiveToggles() => toggles.FindAll(t => t.isOn);
     }
 
     public class ScrollRect : UIBehaviour
