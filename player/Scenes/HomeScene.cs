@@ -1,6 +1,5 @@
 // HomeScene as its scene file would hold it.
 using System.Collections.Generic;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using E = EnumsOfGame;
@@ -87,10 +86,10 @@ public static partial class SceneBuilders
         Make("InputManager").AddComponent<InputManager>().touchInputMask = 1;
 
         HomePlaygroundController home = Make("HomePlaygroundController").AddComponent<HomePlaygroundController>();
-        home.mam = Character("Mam", -11, -1);
-        home.dad = Character("Dad", 4, -1);
-        home.georg = Character("George", 2, -2);
-        home.hippo = Character("Hippo", 0, -2);
+        home.mam = SpineSkeleton(Make("Mam", null, -11, -1));
+        home.dad = SpineSkeleton(Make("Dad", null, 4, -1));
+        home.georg = SpineSkeleton(Make("George", null, 2, -2));
+        home.hippo = SpineSkeleton(Make("Hippo", null, 0, -2));
         home.mamsArm = Make("MamsArm", home.mam.transform, 0.5f, 0.5f).transform;
         home.hippoArm = Make("HippoArm", home.hippo.transform, 0.4f, 0.3f).transform;
         home.dolly = Make("Dolly", home.hippoArm).transform;
@@ -114,25 +113,10 @@ public static partial class SceneBuilders
 
         GameObject canvas = Make("Canvas");
         canvas.AddComponent<Canvas>();
-        home.btnSkip = UIButton("BtnSkip", canvas.transform, home.Skip);
+        home.btnSkip = UIButton("BtnSkip", canvas.transform, home.Skip).gameObject;
         home.tableGeorgeChoice = Make("TableGeorgeChoice", canvas.transform).transform;
         UIButton("GeorgeStaysAtHome", home.tableGeorgeChoice, home.GeorgetStaysAtHome);
         UIButton("GeorgeGoesShopping", home.tableGeorgeChoice, home.GeorgeGoToTheSupermarket);
-    }
-
-    static SkeletonAnimation Character(string name, float x, float y)
-    {
-        var sa = Make(name, null, x, y).AddComponent<SkeletonAnimation>();
-        sa.skeletonDataAsset = new SkeletonDataAsset();
-        return sa;
-    }
-
-    static GameObject UIButton(string name, Transform parent, UnityEngine.Events.UnityAction click)
-    {
-        GameObject go = Make(name, parent);
-        go.AddComponent<Image>();
-        go.AddComponent<Button>().onClick.AddListener(click);
-        return go;
     }
 
     /// <summary>Mom's list on her arm: six slots of picture, count and tick, and the button that closes it.</summary>
@@ -151,7 +135,7 @@ public static partial class SceneBuilders
             Make("Count", slot, 0.6f).AddComponent<Text>();
             Make("Tick", slot, 0.6f).AddComponent<Image>();
         }
-        list.button = UIButton("BtnListDone", go.transform, list.Close);
+        list.button = UIButton("BtnListDone", go.transform, list.Close).gameObject;
         return list;
     }
 
@@ -179,7 +163,7 @@ public static partial class SceneBuilders
         contents.bookController = book;
         contents.panel = Make("Panel", content.transform);
         contents.countTxt = Make("Count", content.transform, 0, -220).AddComponent<Text>();
-        contents.btnCloseBook = home.btnCloseBook = UIButton("BtnCloseBook", content.transform, home.CloseBook);
+        contents.btnCloseBook = home.btnCloseBook = UIButton("BtnCloseBook", content.transform, home.CloseBook).gameObject;
         contents.pageObjects = new List<ContentsController.StructPage>();
         for (int j = 0; j < CataloguePages.Length; j++)
         {

@@ -1,7 +1,6 @@
 // MainDepartmentScene's checkout as its scene file would hold it.
 using System.Collections.Generic;
 using System.Reflection;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,8 +25,8 @@ public static partial class SceneBuilders
         pg.present.SetActive(false);
 
         pg.tableSwitchPayMethod = Make("PayMethodTable", canvas.transform).AddComponent<RectTransform>();
-        CheckoutButton("PayCash", pg.tableSwitchPayMethod, () => pg.SwitchPayMethod("cash"));
-        CheckoutButton("PayCard", pg.tableSwitchPayMethod, () => pg.SwitchPayMethod("terminal"));
+        UIButton("PayCash", pg.tableSwitchPayMethod, () => pg.SwitchPayMethod("cash"));
+        UIButton("PayCard", pg.tableSwitchPayMethod, () => pg.SwitchPayMethod("terminal"));
 
         pg.payment = Payment(prefabs.transform);
         pg.terminal = CardTerminal();
@@ -39,8 +38,8 @@ public static partial class SceneBuilders
         CashRegisterController register = go.AddComponent<CashRegisterController>();
         GameObject cashier = Make("Cashier", go.transform, -1, 1.8f);
         Art(cashier, "cashier", 2, 3, false);
-        register.skeleton = cashier.AddComponent<SkeletonAnimation>();
-        register.skeleton.skeletonDataAsset = new SkeletonDataAsset()
+        register.skeleton = SpineSkeleton(cashier);
+        register.skeleton.skeletonDataAsset
             .AddAnimation("PackagingGoods", 0.5f).AddAnimation("PutGoods", 0.5f).AddAnimation("GetPackage", 1.2f)
             .AddAnimation("ShowPackage", 0.8f).AddAnimation("GetReceipt", 1f).AddAnimation("Goodbye", 1f);
         register.weaponLFake = Make("CashierHand", cashier.transform, -0.8f, 0.2f).transform;
@@ -148,17 +147,17 @@ public static partial class SceneBuilders
         Serialized(terminal, "DisplayTask", task);
         Serialized(terminal, "DisplayMashine", Make("ScreenText", keypad.transform).AddComponent<Text>());
         Serialized(terminal, "DisplayImage", Make("Screen", keypad.transform).AddComponent<Image>());
-        GameObject start = CheckoutButton("KeyStart", keypad.transform, terminal.StartButton);
+        GameObject start = UIButton("KeyStart", keypad.transform, terminal.StartButton).gameObject;
         start.AddComponent<Animator>();
-        Serialized(terminal, "startButton", start.AddComponent<RectTransform>());
+        Serialized(terminal, "startButton", start.GetComponent<RectTransform>());
         Serialized(terminal, "startButtonImage", start.GetComponent<Image>());
         Serialized(terminal, "greenStartButton", Sprite.Placeholder("start_green"));
         Serialized(terminal, "redStartButton", Sprite.Placeholder("start_red"));
-        CheckoutButton("KeyClear", keypad.transform, terminal.ClearButton);
+        UIButton("KeyClear", keypad.transform, terminal.ClearButton);
         for (int i = 0; i < 10; i++)
         {
             int digit = i;
-            CheckoutButton("Key" + i, keypad.transform, () => terminal.Button(digit));
+            UIButton("Key" + i, keypad.transform, () => terminal.Button(digit));
         }
 
         Serialized(manager, "card", handler);
@@ -167,14 +166,6 @@ public static partial class SceneBuilders
         Serialized(manager, "DisplayTask", task);
         Serialized(manager, "tutorial", tutorial);
         return manager;
-    }
-
-    static GameObject CheckoutButton(string name, Transform parent, UnityEngine.Events.UnityAction click)
-    {
-        GameObject go = Make(name, parent);
-        go.AddComponent<Image>();
-        go.AddComponent<Button>().onClick.AddListener(click);
-        return go;
     }
 
     /// <summary>An inspector value of a private [SerializeField] field.</summary>

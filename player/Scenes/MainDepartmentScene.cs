@@ -112,10 +112,8 @@ public static partial class SceneBuilders
     {
         GameObject go = Make(name, parent, x, y);
         go.AddComponent<Animator>();
-        SkeletonAnimation body = go.AddComponent<SkeletonAnimation>();
-        body.skeletonDataAsset = new SkeletonDataAsset();
-        SkeletonAnimation mouth = Make("Mouth", go.transform, 0, 0.8f).AddComponent<SkeletonAnimation>();
-        mouth.skeletonDataAsset = new SkeletonDataAsset();
+        SkeletonAnimation body = SpineSkeleton(go);
+        SkeletonAnimation mouth = SpineSkeleton(Make("Mouth", go.transform, 0, 0.8f));
         CharactersAnimatorController c = go.AddComponent<CharactersAnimatorController>();
         c.characterType = type;
         c.spineSkeleton = body;
@@ -162,7 +160,7 @@ public static partial class SceneBuilders
         zone.layer = 2;
         trolley.closeUIZone = zone.AddComponent<BoxCollider2D>();
         trolley.closeUIZone.size = new Vector2(8, 4);
-        ShopButton("CloseTrolleyView", trolley.trolleyUiBackground.transform, 3.5f, 1.5f, ButtonController.Button.CloseTrolleyUI);
+        SpriteButton("CloseTrolleyView", trolley.trolleyUiBackground.transform, 3.5f, 1.5f, ButtonController.Button.CloseTrolleyUI, 1.2f, 21);
         trolley.trolleyUIPlaceholdersGroup = Make("ViewPlaces", go.transform, 4.2f, 3);
         for (int i = 0; i < 6; i++)
         {
@@ -180,25 +178,14 @@ public static partial class SceneBuilders
         pg.trolleyUIBackground = trolley.trolleyUiBackground;
     }
 
-    static ButtonController ShopButton(string name, Transform parent, float x, float y, ButtonController.Button type, float size = 1.2f)
-    {
-        GameObject go = Make(name, parent, x, y);
-        Art(go, "btn_" + name, size, size).sortingOrder = 21;
-        ButtonController button = go.AddComponent<ButtonController>();
-        button.type = type;
-        button.sprites = new[] { Sprite.Placeholder("btn_" + name, size, size), Sprite.Placeholder("btn_" + name + "_pressed", size, size) };
-        button.click_sound = AudioClip.Placeholder("click", 0.2f);
-        return button;
-    }
-
     static void ShopHud(PlaygroundController pg)
     {
         pg.playerGUI = Make("PlayerGUI");
-        pg.speedDownButton = ShopButton("SpeedDown", pg.playerGUI.transform, 5.5f, -4, ButtonController.Button.SpeedDown).gameObject;
-        pg.speedUpButton = ShopButton("SpeedUp", pg.playerGUI.transform, 7.5f, -4, ButtonController.Button.SpeedUp).gameObject;
+        pg.speedDownButton = SpriteButton("SpeedDown", pg.playerGUI.transform, 5.5f, -4, ButtonController.Button.SpeedDown, 1.2f, 21).gameObject;
+        pg.speedUpButton = SpriteButton("SpeedUp", pg.playerGUI.transform, 7.5f, -4, ButtonController.Button.SpeedUp, 1.2f, 21).gameObject;
         Transform slide = Make("GoToCheckOutPlace", pg.playerGUI.transform, 10.5f, -1.5f).transform;
         slide.localScale = new Vector3(0.01f, 0.01f, 1);
-        GameObject checkout = ShopButton("GoToCheckOut", slide, 0, 0, ButtonController.Button.GoToCheckOut, 150).gameObject;
+        GameObject checkout = SpriteButton("GoToCheckOut", slide, 0, 0, ButtonController.Button.GoToCheckOut, 150, 21).gameObject;
         pg.GoToCheckOutbutton = checkout.AddComponent<RectTransform>();
 
         pg.scaleUIGameObject = Make("ShopScale", pg.playerGUI.transform, 4, 4.3f);
@@ -279,19 +266,15 @@ public static partial class SceneBuilders
             button.controller = switcher;
             button.numAnimation = animation;
             button.badGeorge = bad;
-            button.george = go.AddComponent<SkeletonAnimation>();
-            button.george.skeletonDataAsset = new SkeletonDataAsset();
+            button.george = SpineSkeleton(go);
             go.AddComponent<Button>().onClick.AddListener(button.BtnClick);
             return button;
         }
         switcher.personageButtons = new[] { Choice("GoodGeorge", 1, false, -300), Choice("BadGeorge", 2, true, 300) };
         Button Confirm(string name, UnityEngine.Events.UnityAction action)
         {
-            GameObject go = Make(name, panel.transform, 0, -300);
-            go.AddComponent<RectTransform>();
-            go.AddComponent<Image>();
-            Button button = go.AddComponent<Button>();
-            button.onClick.AddListener(action);
+            Button button = UIButton(name, panel.transform, action);
+            button.transform.localPosition = new Vector3(0, -300, 0);
             return button;
         }
         switcher.buyBtn = Confirm("BuyButton", switcher.Buy).gameObject;

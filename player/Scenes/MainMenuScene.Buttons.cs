@@ -20,12 +20,12 @@ public static partial class SceneBuilders
         };
         for (int i = 0; i < links.Length; i++)
         {
-            SpriteButton(links[i].ToString(), links[i], -8 + 2 * i, -2.5f);
+            SpriteButton(links[i].ToString(), null, -8 + 2 * i, -2.5f, links[i], 1.5f, 1);
         }
-        SpriteButton("ChooseLanguage", ButtonController.Button.ChooseLanguage, 7.5f, 4);
+        SpriteButton("ChooseLanguage", null, 7.5f, 4, ButtonController.Button.ChooseLanguage, 1.5f, 1);
         foreach (Languages.Language lang in new[] { Languages.Language.English, Languages.Language.Russian })
         {
-            ButtonController flag = SpriteButton("Flag" + lang, ButtonController.Button.Flag, lang == Languages.Language.English ? 6 : 4.5f, 4);
+            ButtonController flag = SpriteButton("Flag" + lang, null, lang == Languages.Language.English ? 6 : 4.5f, 4, ButtonController.Button.Flag, 1.5f, 1);
             flag.GetComponent<Collider2D>().enabled = false;
             menu.flags.Add(flag);
         }
@@ -34,11 +34,11 @@ public static partial class SceneBuilders
         {
             settings.contains_external_links = true;
         }
-        Button like = UIButton(canvas.transform, "LikeButton");
+        Button like = UIButton("LikeButton", canvas.transform);
         like.onClick.AddListener(like.gameObject.AddComponent<LikeButton>().Action);
-        UIButton(canvas.transform, "WebsiteButton").gameObject.AddComponent<OpenURL>();
-        UIButton(canvas.transform, "PurchaseButton").gameObject.AddComponent<PurchaseButton>();
-        UIButton(canvas.transform, "RestorePurchaseButton").gameObject.AddComponent<RestorePurchaseButton>();
+        UIButton("WebsiteButton", canvas.transform).gameObject.AddComponent<OpenURL>();
+        UIButton("PurchaseButton", canvas.transform).gameObject.AddComponent<PurchaseButton>();
+        UIButton("RestorePurchaseButton", canvas.transform).gameObject.AddComponent<RestorePurchaseButton>();
 
         GameObject banner = Make("BannerPanel", canvas.transform);
         banner.AddComponent<RectTransform>();
@@ -51,27 +51,8 @@ public static partial class SceneBuilders
         push.AddComponent<RectTransform>();
         push.AddComponent<Canvas>();
         PN_CanvasCompatibility compatibility = push.AddComponent<PN_CanvasCompatibility>();
-        UIButton(push.transform, "PushNews").onClick.AddListener(compatibility.NewsBtn);
-        UIButton(push.transform, "PushAction").onClick.AddListener(compatibility.ActionBtn);
-        UIButton(push.transform, "PushMenu").onClick.AddListener(compatibility.MenuButton);
-    }
-
-    static ButtonController SpriteButton(string name, ButtonController.Button type, float x, float y)
-    {
-        GameObject go = Make(name, null, x, y);
-        Art(go, "btn_" + name, 1.5f, 1.5f).sortingOrder = 1;
-        ButtonController button = go.AddComponent<ButtonController>();
-        button.type = type;
-        button.sprites = new[] { Sprite.Placeholder("btn_" + name, 1.5f, 1.5f), Sprite.Placeholder("btn_" + name + "_pressed", 1.5f, 1.5f) };
-        button.click_sound = AudioClip.Placeholder("click", 0.2f);
-        return button;
-    }
-
-    static Button UIButton(Transform parent, string name)
-    {
-        GameObject go = Make(name, parent);
-        go.AddComponent<RectTransform>();
-        go.AddComponent<Image>();
-        return go.AddComponent<Button>();
+        UIButton("PushNews", push.transform, compatibility.NewsBtn);
+        UIButton("PushAction", push.transform, compatibility.ActionBtn);
+        UIButton("PushMenu", push.transform, compatibility.MenuButton);
     }
 }

@@ -81,13 +81,8 @@ public static partial class SceneBuilders
 
     static GameObject PanelsButton(Transform parent, string name, UnityAction onClick = null)
     {
-        GameObject go = PanelsUi(name, parent);
-        go.AddComponent<Image>();
-        Button button = go.AddComponent<Button>();
-        if (onClick != null)
-        {
-            button.onClick.AddListener(onClick);
-        }
+        GameObject go = UIButton(name, parent, onClick).gameObject;
+        go.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
         go.AddComponent<ButtonClickSound>();
         return go;
     }

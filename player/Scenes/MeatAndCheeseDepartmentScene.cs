@@ -1,6 +1,5 @@
 // MeatAndCheeseDepartmentScene as its scene file would hold it, and the parts it shares with SlicingScene.
 using System.Collections.Generic;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using TypeProduct = EnumsOfGame.TypeProduct;
@@ -69,12 +68,18 @@ public static partial class SceneBuilders
         return trolley;
     }
 
-    /// <summary>The task list: one row per task (icon, count, tick).</summary>
+    /// <summary>The task list on its own canvas.</summary>
     static TaskTable MeatTaskTable(float x, float y)
     {
         GameObject canvas = Make("TaskCanvas");
         canvas.AddComponent<Canvas>();
-        GameObject go = Make("TaskTable", canvas.transform, x, y);
+        return TaskRows(canvas.transform, x, y);
+    }
+
+    /// <summary>The TaskTable of a department's two tasks, each row holding the task's picture, count and tick.</summary>
+    static TaskTable TaskRows(Transform parent, float x, float y)
+    {
+        GameObject go = Make("TaskTable", parent, x, y);
         TaskTable table = go.AddComponent<TaskTable>();
         table.taskObjects = new List<GameObject>();
         for (int i = 0; i < 2; i++)
@@ -88,13 +93,6 @@ public static partial class SceneBuilders
             table.taskObjects.Add(row);
         }
         return table;
-    }
-
-    static SkeletonAnimation MeatSpine(GameObject go)
-    {
-        SkeletonAnimation sa = go.AddComponent<SkeletonAnimation>();
-        sa.skeletonDataAsset = new SkeletonDataAsset();
-        return sa;
     }
 
     /// <summary>Prefabs live under an inactive holder: they never run, their copies do.</summary>
@@ -124,9 +122,9 @@ public static partial class SceneBuilders
         MeatAndCheeseDepartmentController controller = Make("MeatAndCheeseDepartmentController").AddComponent<MeatAndCheeseDepartmentController>();
         MeatAndCheeseLocation(controller, table, trolley, trolleyPlace);
         controller.players = players.transform;
-        controller.dad = MeatSpine(Make("Dad", players.transform, 2));
-        controller.hippo = MeatSpine(Make("Hippo", players.transform, 0.5f));
-        controller.georg = MeatSpine(Make("George", players.transform, 3));
+        controller.dad = SpineSkeleton(Make("Dad", players.transform, 2));
+        controller.hippo = SpineSkeleton(Make("Hippo", players.transform, 0.5f));
+        controller.georg = SpineSkeleton(Make("George", players.transform, 3));
         controller.prefabProduct = MeatProductPrefab(Make("Prefabs").transform);
         controller.shelfes = new List<ShelfesController>
         {

@@ -11,8 +11,8 @@ public static partial class SceneBuilders
         Transform family = Make("Animations").transform;
         GameObject car = Make("Car", family);
         Art(car, "Car", 4, 2, false);
-        SkeletonAnimation carAnimation = car.AddComponent<SkeletonAnimation>();
-        carAnimation.skeletonDataAsset = new SkeletonDataAsset()
+        SkeletonAnimation carAnimation = SpineSkeleton(car);
+        carAnimation.skeletonDataAsset
             .AddAnimation("Journey1Car", 5f, ("Journey1End", 5f))
             .AddAnimation("Journey2Car", 5f, ("Journey2End", 5f));
         GameObject packages = Make("Packages", car.transform, 1, 0.5f);
@@ -20,17 +20,10 @@ public static partial class SceneBuilders
 
         RoadController road = Make("RoadController").AddComponent<RoadController>();
         road.carAnimation = carAnimation;
-        road.animations = new[] { RoadRider("Mam", family), RoadRider("Dad", family), RoadRider("Hippo", family), RoadRider("George", family) };
+        road.animations = new[] { SpineSkeleton(Make("Mam", family)), SpineSkeleton(Make("Dad", family)), SpineSkeleton(Make("Hippo", family)), SpineSkeleton(Make("George", family)) };
         road.background = background;
         road.sprites = new[] { background.sprite, Sprite.Placeholder("RoadMarket", 18, 10) };
         road.animationsTr = family;
         road.packages = packages;
-    }
-
-    static SkeletonAnimation RoadRider(string name, Transform parent)
-    {
-        SkeletonAnimation sa = Make(name, parent).AddComponent<SkeletonAnimation>();
-        sa.skeletonDataAsset = new SkeletonDataAsset();
-        return sa;
     }
 }

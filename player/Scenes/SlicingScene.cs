@@ -21,8 +21,8 @@ public static partial class SceneBuilders
 
         GameObject bad = Make("BadJeorge");
         BadJeorgeController badJeorge = bad.AddComponent<BadJeorgeController>();
-        badJeorge.george = MeatSpine(Make("George", bad.transform, -12, -3.5f));
-        badJeorge.socket = MeatSpine(Make("Sockets", bad.transform));
+        badJeorge.george = SpineSkeleton(Make("George", bad.transform, -12, -3.5f));
+        badJeorge.socket = SpineSkeleton(Make("Sockets", bad.transform));
         badJeorge.slicer = slicer;
         badJeorge.libra = libra;
         Transform socketSlicer = SlicingButton("SocketSlicer", null, -4, -4.3f, () => badJeorge.TapToSocket(1)).transform;
@@ -43,8 +43,8 @@ public static partial class SceneBuilders
         SceneSlicingController controller = Make("SceneSlicingController").AddComponent<SceneSlicingController>();
         MeatAndCheeseLocation(controller, table, trolley, trolleyPlace);
         controller.georg = badJeorge.george;
-        controller.dad = MeatSpine(Make("Dad", players.transform, -1.5f));
-        controller.hippo = MeatSpine(Make("Hippo", players.transform, -2.2f));
+        controller.dad = SpineSkeleton(Make("Dad", players.transform, -1.5f));
+        controller.hippo = SpineSkeleton(Make("Hippo", players.transform, -2.2f));
         controller.badJeorge = badJeorge;
         controller.slicer = slicer;
         controller.libra = libra;

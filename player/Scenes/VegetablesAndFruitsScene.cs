@@ -34,12 +34,12 @@ public static partial class SceneBuilders
         scene.jsonDataShelves = new[] { ShelfData("Fruits"), ShelfData("Vegetable") };
         scene.shelves = new List<ShelveController> { VegShelf(PlaygroundController.ShelveTypes.Fruits, -5, good), VegShelf(PlaygroundController.ShelveTypes.Vegetable, 25, good) };
         scene.libras = new List<LibraController> { VegLibra(1, 3, check), VegLibra(2, 33, check) };
-        scene.taskTable = VegTaskTable(canvas.transform);
+        scene.taskTable = TaskRows(canvas.transform, 7, 4);
 
         Transform players = Make("Players", null, -4, -3).transform;
         scene.players = players;
-        scene.dad = VegSpine(Make("Dad", players, -1, 0));
-        scene.hippo = VegSpine(Make("Hippo", players, 0, 0));
+        scene.dad = SpineSkeleton(Make("Dad", players, -1, 0));
+        scene.hippo = SpineSkeleton(Make("Hippo", players, 0, 0));
         scene.trolleyPlace = Make("TrolleyPlace", players, 1.5f, 0).transform;
         GameObject trolley = Make("Trolley", scene.trolleyPlace);
         Art(trolley, "trolley_mice", 2, 1.5f, false);
@@ -55,7 +55,7 @@ public static partial class SceneBuilders
         scene.trolleyMain = trolley.AddComponent<TrolleyController>();
         scene.trolleyMain.goodsInTrolley = new List<GoodController>();
 
-        scene.georg = VegSpine(Make("George", null, -14, -3));
+        scene.georg = SpineSkeleton(Make("George", null, -14, -3));
         scene.badJeorge = Make("BadGeorge").AddComponent<BadGeorgeInVegatablesDepartaments>();
         scene.badJeorge.george = scene.georg;
         scene.badJeorge.sockets = new[] { VegSocket(1, 6, scene.badJeorge), VegSocket(2, 36, scene.badJeorge) };
@@ -66,13 +66,6 @@ public static partial class SceneBuilders
         tutorial.buttonLibra = GameObject.Find("LibraButton1").transform;
         tutorial.librasButtons = GameObject.Find("PrintButton1").transform;
         tutorial.socketLibra = scene.badJeorge.sockets[0].transform;
-    }
-
-    static SkeletonAnimation VegSpine(GameObject go)
-    {
-        var spine = go.AddComponent<SkeletonAnimation>();
-        spine.skeletonDataAsset = new SkeletonDataAsset();
-        return spine;
     }
 
     static ShelveController VegShelf(PlaygroundController.ShelveTypes type, float x, GameObject goodPrefab)
@@ -130,24 +123,6 @@ public static partial class SceneBuilders
     {
         GameObject go = Make("Socket" + n, null, x, -4);
         go.AddComponent<Button>().onClick.AddListener(() => george.TapToSocket(n));
-        return VegSpine(go);
-    }
-
-    static TaskTable VegTaskTable(Transform canvas)
-    {
-        GameObject go = Make("TaskTable", canvas, 7, 4);
-        var table = go.AddComponent<TaskTable>();
-        table.taskObjects = new List<GameObject>();
-        for (int i = 0; i < 2; i++)
-        {
-            GameObject row = Make("Task" + i, go.transform, 0, -i);
-            Make("Picture", row.transform).AddComponent<Image>();
-            Make("Count", row.transform, 0.6f, 0).AddComponent<Text>();
-            GameObject tick = Make("Tick", row.transform);
-            tick.AddComponent<Image>();
-            tick.SetActive(false);
-            table.taskObjects.Add(row);
-        }
-        return table;
+        return SpineSkeleton(go);
     }
 }
