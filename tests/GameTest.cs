@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
 /// <summary>Starts the game in a clean world with its own PlayerPrefs file and keeps what it prints.</summary>
 public abstract class GameTest : IDisposable
@@ -15,6 +16,16 @@ public abstract class GameTest : IDisposable
     }
 
     protected string Printed => Output.ToString();
+
+    /// <summary>Steps frames until the condition holds, for at most that many seconds of game time.</summary>
+    protected static void WaitFor(Func<bool> condition, float seconds = 30)
+    {
+        for (int i = 0; i < seconds * 30 && !condition(); i++)
+        {
+            Game.Frame();
+        }
+        Assert.True(condition());
+    }
 
     public void Dispose()
     {

@@ -26,15 +26,6 @@ public class HomeTests : GameTest
         }
     }
 
-    static void WaitFor(Func<bool> condition, float seconds = 30)
-    {
-        for (int i = 0; i < seconds * 30 && !condition(); i++)
-        {
-            Game.Frame();
-        }
-        Assert.True(condition());
-    }
-
     static List<Sprite> Tasks(Department department)
     {
         return department == Department.Main

@@ -24,12 +24,7 @@ public class MeatAndSlicingTests : GameTest
         kept.AddComponent<BufferGameObjects>();
         GameTaskController tasks = SceneBuilders.Make("GameTaskController", kept.transform).AddComponent<GameTaskController>();
         ProductsController products = new GameObject("ProductsController").AddComponent<ProductsController>();
-        products.products = new List<ProductsController.ProductsType>
-        {
-            Department(EnumsOfGame.Department.Main, TypeProduct.Other),
-            Department(EnumsOfGame.Department.CheeseAndMeat, TypeProduct.Meat, TypeProduct.Cheese),
-            Department(EnumsOfGame.Department.FruitAndVegetable, TypeProduct.Fruits, TypeProduct.Vegetables),
-        };
+        products.products = SceneBuilders.ProductsByDepartment();
         Game.Frame();
         foreach (Sprite pick in picks.Length > 0 ? picks : new[] { Meat(9), Cheese(2) })
         {
@@ -44,15 +39,6 @@ public class MeatAndSlicingTests : GameTest
         }
         SceneLoader.Instance.SwitchToScene(scene);
         Game.Wait(0.5f);
-    }
-
-    static ProductsController.ProductsType Department(EnumsOfGame.Department department, params TypeProduct[] types)
-    {
-        return new ProductsController.ProductsType
-        {
-            department = department,
-            productsSprite = types.Select(t => new ProductsController.ProductsSprite { type = t, sprites = SceneBuilders.ProductSprites(t) }).ToList(),
-        };
     }
 
     static GameObject OnShelf(Sprite sprite) =>

@@ -134,24 +134,19 @@ public class SharedCodeTests : GameTest
         Assert.DoesNotContain("error", Printed);
     }
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-    }
-
     FingerSwipe Swipe(string state, float speed)
     {
         GameObject go = new GameObject("FingerSwipe");
         go.SetActive(false);
         Sprite("Finger", go.transform);
         FingerSwipe swipe = go.AddComponent<FingerSwipe>();
-        Set(swipe, "state", System.Enum.Parse(typeof(FingerSwipe).GetNestedType("State", BindingFlags.NonPublic), state));
-        Set(swipe, "speed", speed);
-        Set(swipe, "startPosition", SceneBuilders.Make("From").transform);
-        Set(swipe, "targetPositionSwipe", SceneBuilders.Make("To", null, 3, 0).transform);
+        SceneBuilders.Serialized(swipe, "state", System.Enum.Parse(typeof(FingerSwipe).GetNestedType("State", BindingFlags.NonPublic), state));
+        SceneBuilders.Serialized(swipe, "speed", speed);
+        SceneBuilders.Serialized(swipe, "startPosition", SceneBuilders.Make("From").transform);
+        SceneBuilders.Serialized(swipe, "targetPositionSwipe", SceneBuilders.Make("To", null, 3, 0).transform);
         if (state == "touch")
         {
-            Set(swipe, "targetPositionTouch", SceneBuilders.Make("Touch", null, 1, 1).transform);
+            SceneBuilders.Serialized(swipe, "targetPositionTouch", SceneBuilders.Make("Touch", null, 1, 1).transform);
         }
         go.SetActive(true);
         return swipe;

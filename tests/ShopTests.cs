@@ -201,11 +201,7 @@ public class ShopTests : GameTest
 
     static void WaitForScene(string scene, float seconds = 20)
     {
-        for (int i = 0; i < seconds * 30 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != scene; i++)
-        {
-            Game.Frame();
-        }
-        Assert.Equal(scene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        WaitFor(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == scene, seconds);
         Game.Frame(2);
     }
 

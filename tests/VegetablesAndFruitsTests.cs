@@ -18,12 +18,7 @@ public class VegetablesAndFruitsTests : GameTest
         GameObject kept = new GameObject("BufferGameObjects");
         kept.AddComponent<BufferGameObjects>();
         SceneBuilders.Make("GameTaskController", kept.transform).AddComponent<GameTaskController>();
-        new GameObject("ProductsController").AddComponent<ProductsController>().products = new List<ProductsController.ProductsType>
-        {
-            Department(EnumsOfGame.Department.Main, EnumsOfGame.TypeProduct.Other),
-            Department(EnumsOfGame.Department.CheeseAndMeat, EnumsOfGame.TypeProduct.Meat, EnumsOfGame.TypeProduct.Cheese),
-            Department(EnumsOfGame.Department.FruitAndVegetable, EnumsOfGame.TypeProduct.Fruits, EnumsOfGame.TypeProduct.Vegetables),
-        };
+        new GameObject("ProductsController").AddComponent<ProductsController>().products = SceneBuilders.ProductsByDepartment();
         GameObject trolley = SceneBuilders.Make("Trolley");
         GameObject holders = SceneBuilders.Make("Placeholders", trolley.transform);
         SceneBuilders.Make("Place", holders.transform);
@@ -40,15 +35,6 @@ public class VegetablesAndFruitsTests : GameTest
         SceneLoader.Instance.SwitchToScene(Scenes.VegetablesAndFruitsScene);
         Game.Frame(6);
         Assert.Equal(VegetablesAndFruitsSceneController.GameStates.GameProcess, Scene.GameState);
-    }
-
-    static ProductsController.ProductsType Department(EnumsOfGame.Department department, params EnumsOfGame.TypeProduct[] types)
-    {
-        return new ProductsController.ProductsType
-        {
-            department = department,
-            productsSprite = types.Select(t => new ProductsController.ProductsSprite { type = t, sprites = SceneBuilders.ProductSprites(t) }).ToList(),
-        };
     }
 
     static GoodController OnShelf(int shelf, string name)

@@ -54,6 +54,22 @@ public static partial class SceneBuilders
     static readonly E.TypeProduct[] CataloguePages =
         { E.TypeProduct.Other, E.TypeProduct.Meat, E.TypeProduct.Cheese, E.TypeProduct.Fruits, E.TypeProduct.Vegetables };
 
+    /// <summary>ProductsController's inspector list: each department's product types with their pictures.</summary>
+    public static List<ProductsController.ProductsType> ProductsByDepartment()
+    {
+        var products = new List<ProductsController.ProductsType>();
+        foreach (var department in Departments)
+        {
+            var types = new ProductsController.ProductsType { department = department.department, productsSprite = new List<ProductsController.ProductsSprite>() };
+            foreach (E.TypeProduct type in department.types)
+            {
+                types.productsSprite.Add(new ProductsController.ProductsSprite { type = type, sprites = ProductSprites(type) });
+            }
+            products.Add(types);
+        }
+        return products;
+    }
+
     /// <summary>
     /// From a started game: loads HomeScene now and runs its first frame, where GameTaskController (kept under
     /// BufferGameObjects) makes the game's tasks, then loads the given scene now (its Start runs on the next frame).
@@ -73,16 +89,7 @@ public static partial class SceneBuilders
         buffer.AddComponent<BufferGameObjects>();
         Make("GameTaskController", buffer.transform).AddComponent<GameTaskController>();
         ProductsController products = Make("ProductsController").AddComponent<ProductsController>();
-        products.products = new List<ProductsController.ProductsType>();
-        foreach (var department in Departments)
-        {
-            var types = new ProductsController.ProductsType { department = department.department, productsSprite = new List<ProductsController.ProductsSprite>() };
-            foreach (E.TypeProduct type in department.types)
-            {
-                types.productsSprite.Add(new ProductsController.ProductsSprite { type = type, sprites = ProductSprites(type) });
-            }
-            products.products.Add(types);
-        }
+        products.products = ProductsByDepartment();
         Make("InputManager").AddComponent<InputManager>().touchInputMask = 1;
 
         HomePlaygroundController home = Make("HomePlaygroundController").AddComponent<HomePlaygroundController>();

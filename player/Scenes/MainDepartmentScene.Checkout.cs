@@ -1,6 +1,5 @@
 // MainDepartmentScene's checkout as its scene file would hold it.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -166,20 +165,5 @@ public static partial class SceneBuilders
         Serialized(manager, "DisplayTask", task);
         Serialized(manager, "tutorial", tutorial);
         return manager;
-    }
-
-    /// <summary>An inspector value of a private [SerializeField] field.</summary>
-    static void Serialized(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                info.SetValue(target, value);
-                return;
-            }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
     }
 }
