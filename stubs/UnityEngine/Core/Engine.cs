@@ -48,7 +48,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> destroyLater = new List<KeyValuePair<Object, float>>();
         static int seq, eofPass;
 
-        internal sealed class InvokeEntry { public MonoBehaviour mb; public string name; public float at, rate; public bool dead; }
+        internal sealed class InvokeEntry { public MonoBehaviour mb; public string name; public float at; public bool dead; }
 
         internal static void LogException(Exception e)
         {
@@ -105,7 +105,7 @@ namespace UnityEngine
         internal static void Sleep(Component c)
         {
             if (c.enabledCalled) { c.enabledCalled = false; Call(c, c.msgs.OnDisable); }
-            if (c is MonoBehaviour mb) StopCoroutines(mb, null);
+            if (c is MonoBehaviour mb) StopCoroutines(mb);
         }
 
         // Called when go has become active in the hierarchy.
@@ -142,7 +142,7 @@ namespace UnityEngine
                 foreach (var g in all) foreach (var c in g.comps.ToArray()) if (c.awoken && !c.destroyed) { c.enabledCalled = false; Call(c, c.msgs.OnDestroy); }
                 foreach (var g in all)
                 {
-                    foreach (var c in g.comps) { c.destroyed = true; if (c is MonoBehaviour mb) StopCoroutines(mb, null); }
+                    foreach (var c in g.comps) { c.destroyed = true; if (c is MonoBehaviour mb) StopCoroutines(mb); }
                     g.destroyed = true;
                 }
                 var p = go.transform.par;
@@ -156,7 +156,7 @@ namespace UnityEngine
                 if (c.enabledCalled) { c.enabledCalled = false; Call(c, c.msgs.OnDisable); }
                 if (c.awoken) Call(c, c.msgs.OnDestroy);
                 c.destroyed = true;
-                if (c is MonoBehaviour mb) StopCoroutines(mb, null);
+                if (c is MonoBehaviour mb) StopCoroutines(mb);
                 c.gameObject.comps.Remove(c);
             }
             else o.destroyed = true;
@@ -211,7 +211,7 @@ namespace UnityEngine
             {
                 if (e.dead || e.mb.destroyed) { e.dead = true; continue; }
                 if (Time.time < e.at) continue;
-                if (e.rate > 0) e.at += e.rate; else e.dead = true;
+                e.dead = true;
                 var m = Messages.Find(e.mb.GetType(), e.name);
                 if (m == null) Host.Log("error: Trying to Invoke method: " + e.mb.GetType().Name + "." + e.name + " couldn't be called.");
                 else Call(e.mb, m);
@@ -244,7 +244,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator e, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator e)
         {
             if (e == null) return null;
             if (mb.destroyed || !mb.gameObject.activeInHierarchy)
@@ -252,17 +252,17 @@ namespace UnityEngine
                 Host.Log("error: Coroutine couldn't be started because the the game object '" + mb.gameObject.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = mb, root = e, method = method };
+            var co = new Coroutine { owner = mb };
             co.stack.Push(e);
             coroutines.Add(co);
             Step(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour mb)
         {
             foreach (var co in coroutines)
-                if (ReferenceEquals(co.owner, mb) && (which == null || which(co))) co.done = true;
+                if (ReferenceEquals(co.owner, mb)) co.done = true;
         }
 
         static void Step(Coroutine co)

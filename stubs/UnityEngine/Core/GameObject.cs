@@ -182,9 +182,9 @@ namespace UnityEngine
     {
         public static void print(object message) => Debug.Log(message);
 
-        public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.InvokeEntry { mb = this, name = methodName, at = Time.time + time, rate = 0 });
+        public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.InvokeEntry { mb = this, name = methodName, at = Time.time + time });
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 }
