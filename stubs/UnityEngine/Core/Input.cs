@@ -9,11 +9,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -21,7 +18,7 @@ namespace UnityEngine
     {
         static readonly Queue<KeyValuePair<Vector2, TouchPhase>> touchQueue = new Queue<KeyValuePair<Vector2, TouchPhase>>();
         static readonly List<KeyCode> keyQueue = new List<KeyCode>();
-        static readonly HashSet<KeyCode> keysNow = new HashSet<KeyCode>(), keysPrev = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keysNow = new HashSet<KeyCode>();
         static bool touching, fingerDown;
         static Touch current;
         static Vector3 mouse;
@@ -44,21 +41,20 @@ namespace UnityEngine
         // At a frame's start: one queued touch event per frame; a held finger reports Stationary in between.
         internal static void Apply()
         {
-            keysPrev.Clear(); keysPrev.UnionWith(keysNow);
             keysNow.Clear(); keysNow.UnionWith(keyQueue); keyQueue.Clear();
 
             if (touchQueue.Count > 0)
             {
                 var e = touchQueue.Dequeue();
                 Vector2 last = e.Value == TouchPhase.Began || !touching && !fingerDown ? e.Key : current.position;
-                current = new Touch { fingerId = 0, position = e.Key, deltaPosition = e.Key - last, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = e.Value };
+                current = new Touch { position = e.Key, deltaPosition = e.Key - last, phase = e.Value };
                 touching = true;
                 fingerDown = e.Value != TouchPhase.Ended && e.Value != TouchPhase.Canceled;
                 mouse = new Vector3(e.Key.x, e.Key.y, 0);
             }
             else if (fingerDown)
             {
-                var t = current; t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; t.deltaTime = Time.unscaledDeltaTime;
+                var t = current; t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero;
                 current = t; touching = true;
             }
             else touching = false;
@@ -66,7 +62,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            touchQueue.Clear(); keyQueue.Clear(); keysNow.Clear(); keysPrev.Clear();
+            touchQueue.Clear(); keyQueue.Clear(); keysNow.Clear();
             touching = fingerDown = false; current = default; mouse = Vector3.zero;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderers, sprites, materials and canvases (Unity can't be had here); they only hold state.
+// Stand-in for Unity's renderers, sprites and canvases (Unity can't be had here); they only hold state.
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         public Rect rect { get; private set; }
         public Bounds bounds { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         Sprite() { }
 
@@ -28,18 +27,10 @@ namespace UnityEngine
         {
             Sprite s = new Sprite();
             s.name = name;
-            s.pixelsPerUnit = 100;
             s.rect = new Rect(0, 0, width * 100, height * 100);
             s.bounds = new Bounds(Vector3.zero, new Vector3(width, height, 0));
             return s;
         }
-    }
-
-    public class Material : Object
-    {
-        internal static Material Default() => new Material { name = "Sprites-Default" };
-
-        Material() { }
     }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
