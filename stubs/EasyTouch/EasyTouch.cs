@@ -1,4 +1,4 @@
-// Stand-in for the EasyTouch asset (can't be had here): raises touch start/down/up for the first finger (or mouse button 0) from the Unity stand-in's Host.InputFrame.
+// Stand-in for the EasyTouch asset (can't be had here): raises touch start/down/up for the first finger from the Unity stand-in's Host.InputFrame.
 using UnityEngine;
 
 public class Gesture
@@ -38,18 +38,14 @@ public class EasyTouch
 
     static void OnInputFrame()
     {
-        int phase; // 0 none, 1 began, 2 held, 3 ended
-        Vector2 pos;
+        // The stand-in's mouse only follows the touch, so the first touch tells all.
+        int phase = 0; // 0 none, 1 began, 2 held, 3 ended
+        Vector2 pos = Vector2.zero;
         if (Input.touchCount > 0)
         {
             Touch t = Input.GetTouch(0);
             pos = t.position;
             phase = t.phase == TouchPhase.Began ? 1 : t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled ? 3 : 2;
-        }
-        else
-        {
-            pos = Input.mousePosition;
-            phase = Input.GetMouseButtonDown(0) ? 1 : Input.GetMouseButtonUp(0) ? 3 : Input.GetMouseButton(0) ? 2 : 0;
         }
         if (phase == 0 || phase != 1 && !down) { down = false; return; }
         if (phase == 1) lastPos = pos;
