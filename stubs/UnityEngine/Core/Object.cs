@@ -30,12 +30,12 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
 
         // ---- Instantiate ----
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, position, rotation);
 
-        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion? rot)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -53,9 +53,8 @@ namespace UnityEngine
             Transform st = srcGo.transform, rt = root.transform;
             if (parent != null)
             {
-                if (pos.HasValue) { rt.SetParentRaw(parent); rt.position = pos.Value; rt.rotation = rot.Value; }
-                else if (worldStays) { Vector3 p = st.position; Quaternion r = st.rotation; rt.SetParentRaw(parent); rt.position = p; rt.rotation = r; }
-                else rt.SetParentRaw(parent);
+                rt.SetParentRaw(parent);
+                if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot.Value; }
             }
             else
             {
