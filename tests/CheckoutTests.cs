@@ -79,6 +79,25 @@ public class CheckoutTests : GameTest
         }
     }
 
+    /// <summary>Easy card payment: the card dragged to the reader fills the PIN, Start pays, the receipt prints.</summary>
+    static void PayByCardAndPrint()
+    {
+        Game.Press("PayCard");
+        Game.Wait(2);
+        Game.Drag(GameObject.Find("Card").transform.position, GameObject.Find("CardReader").transform.position);
+        Game.Press("KeyStart");
+        Game.Wait(5);
+    }
+
+    static void TapBagsIntoTrolley(GameObject[] bags)
+    {
+        foreach (GameObject bag in bags)
+        {
+            Game.Tap(Register.insertPoint.position);
+            Game.Wait(0.6f);
+        }
+    }
+
     static GameObject[] Bags => Register.insertPoint.GetComponentsInChildren<PackageForGoods>().Select(p => p.gameObject).ToArray();
 
     [Fact]
@@ -161,20 +180,12 @@ public class CheckoutTests : GameTest
     {
         ArriveFromFruits(Mode.Easy, present: true);
         Checkout();
-        Game.Press("PayCard");
-        Game.Wait(2);
-        Game.Drag(GameObject.Find("Card").transform.position, GameObject.Find("CardReader").transform.position);
-        Game.Press("KeyStart");
-        Game.Wait(5);
+        PayByCardAndPrint();
         Assert.Contains("music: bymaznie dengi", Printed);
         Assert.Equal(CashRegisterController.GameStates.GetPackes, Register.GetState);
 
         GameObject[] bags = Bags;
-        foreach (GameObject bag in bags)
-        {
-            Game.Tap(Register.insertPoint.position);
-            Game.Wait(0.6f);
-        }
+        TapBagsIntoTrolley(bags);
         Assert.All(bags, b => Assert.Same(Shop.trolley.transform, b.transform.parent));
         Game.Wait(4.5f);
         Assert.True(Shop.present.activeSelf);
@@ -269,17 +280,8 @@ public class CheckoutTests : GameTest
     {
         ArriveFromFruits(Mode.Easy);
         Checkout();
-        Game.Press("PayCard");
-        Game.Wait(2);
-        Game.Drag(GameObject.Find("Card").transform.position, GameObject.Find("CardReader").transform.position);
-        Game.Press("KeyStart");
-        Game.Wait(5);
-        GameObject[] bags = Bags;
-        foreach (GameObject bag in bags)
-        {
-            Game.Tap(Register.insertPoint.position);
-            Game.Wait(0.6f);
-        }
+        PayByCardAndPrint();
+        TapBagsIntoTrolley(Bags);
         Assert.Contains("sound: csh-18", Printed);
         Assert.False(Shop.present.activeSelf);
         Game.Wait(6);
