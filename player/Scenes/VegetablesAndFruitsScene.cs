@@ -41,19 +41,8 @@ public static partial class SceneBuilders
         scene.dad = SpineSkeleton(Make("Dad", players, -1, 0));
         scene.hippo = SpineSkeleton(Make("Hippo", players, 0, 0));
         scene.trolleyPlace = Make("TrolleyPlace", players, 1.5f, 0).transform;
-        GameObject trolley = Make("Trolley", scene.trolleyPlace);
-        Art(trolley, "trolley_mice", 2, 1.5f, false);
-        GameObject holders = Make("Placeholders", trolley.transform);
-        Make("Place1", holders.transform, -0.4f, 0.3f);
-        Make("Place2", holders.transform, 0.4f, 0.3f);
-        var inMeat = trolley.AddComponent<TrolleyControllerInMeatDepartment>();
-        inMeat.placeholdersGroup = holders;
-        inMeat.otherProducts = new List<GameObject>();
-        inMeat.products = new List<Product>();
-        inMeat.packages = new List<GameObject>();
-        scene.trolley = inMeat;
-        scene.trolleyMain = trolley.AddComponent<TrolleyController>();
-        scene.trolleyMain.goodsInTrolley = new List<GoodController>();
+        scene.trolley = MeatTrolley(scene.trolleyPlace);
+        scene.trolleyMain = scene.trolley.GetComponent<TrolleyController>();
 
         scene.georg = SpineSkeleton(Make("George", null, -14, -3));
         scene.badJeorge = Make("BadGeorge").AddComponent<BadGeorgeInVegatablesDepartaments>();
