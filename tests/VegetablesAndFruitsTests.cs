@@ -19,13 +19,7 @@ public class VegetablesAndFruitsTests : GameTest
         kept.AddComponent<BufferGameObjects>();
         SceneBuilders.Make("GameTaskController", kept.transform).AddComponent<GameTaskController>();
         new GameObject("ProductsController").AddComponent<ProductsController>().products = SceneBuilders.ProductsByDepartment();
-        GameObject trolley = SceneBuilders.Make("Trolley");
-        GameObject holders = SceneBuilders.Make("Placeholders", trolley.transform);
-        SceneBuilders.Make("Place", holders.transform);
-        trolley.AddComponent<TrolleyController>().goodsInTrolley = new List<GoodController>();
-        var inMeat = trolley.AddComponent<TrolleyControllerInMeatDepartment>();
-        inMeat.placeholdersGroup = holders;
-        inMeat.packages = new List<GameObject>();
+        GameObject trolley = SceneBuilders.MeatTrolley(null).gameObject;
         Game.Frame();
         BufferGameObjects.Instance.SaveObject(BufferGameObjects.SaveObjects.trolley, trolley);
         var shop = new GameObject("PlaygroundController").AddComponent<PlaygroundController>();
