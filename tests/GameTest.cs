@@ -15,6 +15,16 @@ public abstract class GameTest : IDisposable
         Game.Frame();
     }
 
+    /// <summary>Arrives from the road in the shop, with the tasks HomeScene made.</summary>
+    protected void StartShop(bool george = false)
+    {
+        Start("Push");
+        BufferManager.SetVar(BufferManager.Vars.PreviousScene, FenveFen.Scenes.RoadScene);
+        BufferManager.SetVar(BufferManager.Vars.GeorgeIsActive, george);
+        SceneBuilders.LoadWithHomeTasks("MainDepartmentScene");
+        Game.Frame();
+    }
+
     protected string Printed => Output.ToString();
 
     /// <summary>Steps frames until the condition holds, for at most that many seconds of game time.</summary>

@@ -56,6 +56,7 @@ public class MenuPanelsTests : GameTest
         Game.Wait(0.3f);
         Assert.False(pannel.activeSelf);
         Assert.False(Find("SettingsBlocker").activeSelf);
+        Assert.All(Object.FindObjectsOfType<RectTransform>().Where(t => t.name.EndsWith("Pannel")), t => Assert.Equal(0f, t.localScale.x));
         Assert.DoesNotContain("sound:", PrintedSince(mark));
         Assert.DoesNotContain("vibrate", PrintedSince(mark));
         Assert.DoesNotContain("error", Printed);
@@ -84,9 +85,9 @@ public class MenuPanelsTests : GameTest
     }
 
     [Fact]
-    public void J5_PauseStopsTimeShowsPanelOnUnscaledTimeAndEscapeResumes()
+    public void J5_PauseInTheShopStopsTimeShowsPanelOnUnscaledTimeAndEscapeResumes()
     {
-        Start();
+        StartShop();
         GameObject pannel = Find("PausePannel");
         Assert.True(Game.Press("PauseButton"));
         Assert.True(PauseManager.Instance.IsPaused());
@@ -122,12 +123,14 @@ public class MenuPanelsTests : GameTest
         Assert.Equal(0f, panel.localPosition.y, 3);
         Assert.True(Find("QuitBack").activeSelf);
         Assert.Equal(0.8f, Find("QuitBack").GetComponent<Image>().color.a, 3);
+        Assert.Equal(1f, Time.timeScale);
 
         Assert.True(Game.Press("QuitCancel"));
         Game.Wait(0.3f);
         Assert.Equal(1000f, panel.localPosition.y, 3);
         Assert.False(Find("QuitBack").activeSelf);
         Assert.False(quit);
+        Assert.Equal(1f, Time.timeScale);
 
         Game.Key(KeyCode.Escape);
         Game.Wait(0.3f);
@@ -179,7 +182,7 @@ public class MenuPanelsTests : GameTest
     [Fact]
     public void PauseEndsOnBlockerClickAndWhenThePanelIsDisabled()
     {
-        Start();
+        StartShop();
         Assert.True(Game.Press("PauseButton"));
         Game.Wait(0.3f);
         Assert.True(Game.Press("PauseBlocker"));
@@ -194,9 +197,9 @@ public class MenuPanelsTests : GameTest
     }
 
     [Fact]
-    public void PanelPauseStopsTimeAndSoundsUntilItsBlockerIsClicked()
+    public void PanelPauseAtHomeStopsTimeAndSoundsUntilItsBlockerIsClicked()
     {
-        Start();
+        Start("HomeScene");
         AudioController.PlaySound("Engine", true);
         AudioSource engine = Find("AudioController").GetComponents<AudioSource>().First(s => s.clip != null && s.clip.name == "Engine");
         Transform pannel = Find("PanelPausePannel").transform;

@@ -9,16 +9,6 @@ public class ShopTests : GameTest
     static PlaygroundController Shop => PlaygroundController.Instance;
     static TrolleyController Trolley => Shop.trolley;
 
-    /// <summary>Arrives from the road in the shop, with the tasks HomeScene made.</summary>
-    void StartShop(bool george = false)
-    {
-        Start("Push");
-        BufferManager.SetVar(BufferManager.Vars.PreviousScene, Scenes.RoadScene);
-        BufferManager.SetVar(BufferManager.Vars.GeorgeIsActive, george);
-        SceneBuilders.LoadWithHomeTasks("MainDepartmentScene");
-        Game.Frame();
-    }
-
     void StartWalking(bool george = false)
     {
         StartShop(george);

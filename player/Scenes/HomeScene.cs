@@ -124,6 +124,7 @@ public static partial class SceneBuilders
         home.tableGeorgeChoice = Make("TableGeorgeChoice", canvas.transform).transform;
         UIButton("GeorgeStaysAtHome", home.tableGeorgeChoice, home.GeorgetStaysAtHome);
         UIButton("GeorgeGoesShopping", home.tableGeorgeChoice, home.GeorgeGoToTheSupermarket);
+        GamePausePanel(canvas.transform);
     }
 
     /// <summary>Mom's list on her arm: six slots of picture, count and tick, and the button that closes it.</summary>

@@ -52,6 +52,9 @@ public static partial class SceneBuilders
         ShopTaskIntro(pg);
         ShopGeorgeChoice(pg);
         BuildCheckout(pg);
+        GameObject canvas = Make("Canvas");
+        canvas.AddComponent<Canvas>();
+        PauseDialog(canvas.transform);
     }
 
     static void ShopPrefabs(PlaygroundController pg)

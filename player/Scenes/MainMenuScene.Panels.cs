@@ -1,5 +1,5 @@
 // MainMenuScene as its scene file would hold it: see MainMenuScene.cs.
-// Settings, language, pause (PausePanel and PanelPause), quit and rate.
+// Settings, language, quit and rate; and the game scenes' pause parts: PausePanel (the shop) and PanelPause (home).
 using System;
 using FenveFen;
 using UnityEngine;
@@ -41,17 +41,6 @@ public static partial class SceneBuilders
         }
         PanelsButton(c, "LangButton", sliding.ShowMenu).AddComponent<LangButton>().lang_array = icons;
 
-        PanelsButton(c, "PauseButton").AddComponent<PauseButton>().pause = true;
-        PanelsButton(c, "PauseToggle").AddComponent<PauseToggleButton>();
-        PausePanel pause = PanelsDialog<PausePanel>(c, "Pause");
-        PanelsButton(pause.pannel, "Resume").AddComponent<PauseButton>().pause = false;
-
-        GameObject panelPauseObject = PanelsUi("PanelPause", c);
-        PanelPause panelPause = panelPauseObject.AddComponent<PanelPause>();
-        panelPause.pannel = PanelsUi("PanelPausePannel", panelPauseObject.transform, 800, 600).GetComponent<RectTransform>();
-        panelPause.blocker = PanelsBlocker(panelPauseObject.transform, "PanelPauseBlocker");
-        PanelsButton(c, "PanelPauseButton", panelPause.OpenSettingsPannel);
-
         GameObject quitCanvas = PanelsUi("QuitCanvas", null, 1920, 1080);
         quitCanvas.AddComponent<Canvas>().sortingOrder = 10;
         QuitMenu quit = quitCanvas.AddComponent<QuitMenu>();
@@ -70,6 +59,26 @@ public static partial class SceneBuilders
         PanelsButton(rate.dialog.transform, "RateLater", rate.RateLater);
         GameObject rateUs = PanelsButton(c, "RateUs");
         rateUs.GetComponent<Button>().onClick.AddListener(rateUs.AddComponent<ShowRateMe>().Action);
+    }
+
+    /// <summary>The pause dialog, its pause, toggle and resume buttons and the Escape key's listener (the shop).</summary>
+    static void PauseDialog(Transform c)
+    {
+        c.gameObject.AddComponent<KeyListener>();
+        PanelsButton(c, "PauseButton").AddComponent<PauseButton>().pause = true;
+        PanelsButton(c, "PauseToggle").AddComponent<PauseToggleButton>();
+        PausePanel pause = PanelsDialog<PausePanel>(c, "Pause");
+        PanelsButton(pause.pannel, "Resume").AddComponent<PauseButton>().pause = false;
+    }
+
+    /// <summary>The game's pause button with its panel and blocker (home).</summary>
+    static void GamePausePanel(Transform c)
+    {
+        GameObject panelPauseObject = PanelsUi("PanelPause", c);
+        PanelPause panelPause = panelPauseObject.AddComponent<PanelPause>();
+        panelPause.pannel = PanelsUi("PanelPausePannel", panelPauseObject.transform, 800, 600).GetComponent<RectTransform>();
+        panelPause.blocker = PanelsBlocker(panelPauseObject.transform, "PanelPauseBlocker");
+        PanelsButton(c, "PanelPauseButton", panelPause.OpenSettingsPannel);
     }
 
     static GameObject PanelsUi(string name, Transform parent, float width = 100, float height = 100)
