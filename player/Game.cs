@@ -2,8 +2,10 @@
 // Unity stand-in with the scene builders, steps frames and feeds input as a device would.
 using System;
 using System.IO;
+using System.Linq;
 using DG.Tweening;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Game
@@ -56,25 +58,53 @@ public static class Game
         Tap(target.transform.position);
     }
 
-    /// <summary>A touch from one world point to another, moved over ten frames.</summary>
+    /// <summary>
+    /// A touch from one world point to another, moved over ten frames. As the EventSystem does, the UI EventTrigger
+    /// under the touch's start gets BeginDrag on the first move and EndDrag on the release.
+    /// </summary>
     public static void Drag(Vector2 from, Vector2 to)
     {
+        EventTrigger trigger = UnityEngine.Object.FindObjectsOfType<EventTrigger>().FirstOrDefault(t => Reachable(t.transform)
+            && ((RectTransform)t.transform).rect.Contains(t.transform.InverseTransformPoint(from)));
         Host.Touch(ToScreen(from), TouchPhase.Began);
         Frame();
         for (int i = 1; i <= 10; i++)
         {
-            Host.Touch(ToScreen(Vector2.Lerp(from, to, i / 10f)), TouchPhase.Moved);
+            Vector2 screen = ToScreen(Vector2.Lerp(from, to, i / 10f));
+            Host.Touch(screen, TouchPhase.Moved);
+            if (i == 1 && trigger != null)
+            {
+                trigger.OnBeginDrag(new PointerEventData(EventSystem.current) { position = screen });
+            }
             Frame();
         }
         Host.Touch(ToScreen(to), TouchPhase.Ended);
+        if (trigger != null)
+        {
+            trigger.OnEndDrag(new PointerEventData(EventSystem.current) { position = ToScreen(to) });
+        }
         Frame();
     }
 
-    /// <summary>Clicks the UI Button or Toggle on the active object of that name, as the EventSystem would.</summary>
+    /// <summary>Whether a pointer can reach the object: no zero scale on it or above it, no disabled GraphicRaycaster over it.</summary>
+    static bool Reachable(Transform target)
+    {
+        for (Transform t = target; t != null; t = t.parent)
+        {
+            GraphicRaycaster raycaster = t.GetComponent<GraphicRaycaster>();
+            if (t.localScale.x == 0 || t.localScale.y == 0 || raycaster != null && !raycaster.enabled)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    /// <summary>Clicks the UI Button or Toggle on the active object of that name that a pointer can reach, as the EventSystem would.</summary>
     public static bool Press(string name)
     {
         GameObject go = GameObject.Find(name);
-        if (go == null)
+        if (go == null || !Reachable(go.transform))
         {
             return false;
         }

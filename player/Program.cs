@@ -33,7 +33,7 @@ public static class Program
                 case "press":
                     if (!Game.Press(string.Join(" ", w.Skip(1))))
                     {
-                        Console.WriteLine("no active button or toggle named " + string.Join(" ", w.Skip(1)));
+                        Console.WriteLine("no active button or toggle a pointer can reach named " + string.Join(" ", w.Skip(1)));
                     }
                     break;
                 case "key": Game.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
@@ -56,9 +56,11 @@ public static class Program
                 path = p.name + "/" + path;
             }
             SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
+            Image image = t.GetComponent<Image>();
+            Sprite sprite = sr != null ? sr.sprite : image != null ? image.sprite : null;
             Text text = t.GetComponent<Text>();
             Console.WriteLine("  " + path + " " + t.position
-                + (sr != null && sr.sprite != null ? " sprite=" + sr.sprite.name : "")
+                + (sprite != null ? " sprite=" + sprite.name : "")
                 + (text != null ? " text=\"" + text.text + "\"" : ""));
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Department = EnumsOfGame.Department;
@@ -36,15 +35,6 @@ public class HomeTests : GameTest
     static PageObject Discounted(int page)
     {
         return Home.contentsInBookController.pageObjects[page].pageObjects.First(p => p.Discount.activeSelf);
-    }
-
-    /// <summary>A drag on the book's drag area as the EventSystem hands it to Fllip.</summary>
-    static void Flip(Vector2 from)
-    {
-        Fllip flip = UnityEngine.Object.FindObjectOfType<Fllip>();
-        flip.BeginDrag(new PointerEventData(EventSystem.current) { position = Game.ToScreen(from) });
-        flip.EndDrug();
-        Game.Frame();
     }
 
     static void CloseTheThreeLists()
@@ -85,6 +75,7 @@ public class HomeTests : GameTest
         Assert.True(contents.panel.activeSelf);
         Assert.NotNull(GameObject.Find("TutorialFinger"));
         var picks = new List<Sprite>();
+        Assert.False(Game.Press(Discounted(1).name));
         for (int page = 0; page < 3; page++)
         {
             PageObject good = Discounted(page);
@@ -96,9 +87,10 @@ public class HomeTests : GameTest
             picks.Add(good.image.sprite);
             if (page == 0)
             {
-                Flip(new Vector2(3, 0));
+                Game.Drag(new Vector2(6, 0), new Vector2(-6, 0));
                 Assert.Equal(2, contents.bookController.currentPage);
                 Assert.Null(GameObject.Find("TutorialFinger"));
+                Assert.False(Game.Press(good.name));
             }
         }
         Assert.Equal("x  3", contents.countTxt.text);
@@ -119,6 +111,7 @@ public class HomeTests : GameTest
             StartHome(journal: false);
             PlayerPrefs.DeleteKey("skip");
             BufferManager.SetVar(BufferManager.Vars.GeorgeIsActive, !comes);
+            Assert.False(Game.Press(button));
             CloseTheThreeLists();
             WaitFor(() => Home.tableGeorgeChoice.localScale == Vector3.one);
             Assert.True(Game.Press(button));

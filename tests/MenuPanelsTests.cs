@@ -118,6 +118,7 @@ public class MenuPanelsTests : GameTest
         System.Action exit = Host.Quit;
         Host.Quit = () => quit = true;
         Transform panel = Find("QuitMenuPanel").transform;
+        Assert.False(Game.Press("QuitOk"));
         Game.Key(KeyCode.Escape);
         Game.Wait(0.3f);
         Assert.Equal(0f, panel.localPosition.y, 3);

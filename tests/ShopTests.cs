@@ -160,8 +160,8 @@ public class ShopTests : GameTest
         PlayerPrefs.SetInt("firstAction", 1);
         SwitchPersonge panel = Object.FindObjectOfType<SwitchPersonge>();
         Assert.True(Shop.georgeInTrolley.gameObject.activeSelf);
-        panel.Init();
-        Game.Frame();
+        typeof(PlaygroundController).GetMethod("ShowSwitchJeorge", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Shop, new object[] { true });
+        Game.Wait(0.6f);
         Assert.Contains("sound: mp_add_1", Printed);
         Assert.True(Game.Press("GoodGeorge"));
         Assert.False(Shop.georgeIsBadBoy);

@@ -1,6 +1,7 @@
 // HomeScene as its scene file would hold it.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using E = EnumsOfGame;
 
@@ -149,7 +150,8 @@ public static partial class SceneBuilders
 
     /// <summary>
     /// The catalogue: a canvas (the mother's arm carries it) whose first child holds the Book with its drag area
-    /// (Fllip), one page of six goods per product type, the counter and the close button (ContentsController).
+    /// (its EventTrigger hands the drag to Fllip), one page of six goods per product type (the Book shows the open
+    /// ones), the counter and the close button (ContentsController).
     /// </summary>
     static void Journal(HomePlaygroundController home)
     {
@@ -160,8 +162,15 @@ public static partial class SceneBuilders
         content.AddComponent<RectTransform>();
         Book book = content.AddComponent<Book>();
         book.bookPages = new Sprite[CataloguePages.Length + 1];
-        Fllip flip = Make("BookDragArea", content.transform).AddComponent<Fllip>();
+        GameObject dragArea = Make("BookDragArea", content.transform);
+        dragArea.AddComponent<RectTransform>().sizeDelta = new Vector2(700, 500);
+        Fllip flip = dragArea.AddComponent<Fllip>();
         flip.bookController = book;
+        EventTrigger trigger = dragArea.AddComponent<EventTrigger>();
+        trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.BeginDrag });
+        trigger.triggers[0].callback.AddListener(flip.BeginDrag);
+        trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.EndDrag });
+        trigger.triggers[1].callback.AddListener(e => flip.EndDrug());
         GameObject center = Make("BookCenter", content.transform);
         flip.bookCenter = center.AddComponent<RectTransform>();
         home.tutorial.bookPoint = Make("BookPoint", content.transform, 150, 0).transform;
@@ -173,12 +182,14 @@ public static partial class SceneBuilders
         contents.countTxt = Make("Count", content.transform, 0, -220).AddComponent<Text>();
         contents.btnCloseBook = home.btnCloseBook = UIButton("BtnCloseBook", content.transform, home.CloseBook).gameObject;
         contents.pageObjects = new List<ContentsController.StructPage>();
+        book.pageContents = new GameObject[CataloguePages.Length];
         for (int j = 0; j < CataloguePages.Length; j++)
         {
             var page = new ContentsController.StructPage { type = CataloguePages[j], pageObjects = new List<PageObject>() };
+            book.pageContents[j] = Make("Page" + j, content.transform);
             for (int i = 0; i < 6; i++)
             {
-                GameObject go = Make("Good" + j + "_" + i, content.transform, (j % 2 == 0 ? 150 : -150) + (i % 3 - 1) * 80, 60 - i / 3 * 120);
+                GameObject go = Make("Good" + j + "_" + i, book.pageContents[j].transform, (j % 2 == 0 ? 150 : -150) + (i % 3 - 1) * 80, 60 - i / 3 * 120);
                 PageObject good = go.AddComponent<PageObject>();
                 good.image = Make("Picture", go.transform).AddComponent<Image>();
                 good.mark = Make("Mark", go.transform);

@@ -1,4 +1,5 @@
-// Stand-in for the page-curl Book asset (can't be had here): no page rendering, only the page state, drag/release flips and the flip event.
+// Stand-in for the page-curl Book asset (can't be had here): no page rendering, only the page state, drag/release flips,
+// the flip event and, for what the scene draws on each page, only the open pages' objects active.
 using System;
 using UnityEngine;
 
@@ -9,9 +10,17 @@ public class Book : MonoBehaviour
     public Sprite[] bookPages = new Sprite[0];
     public int currentPage = 0;          // index of the right-hand page; the left page is currentPage - 1
     public bool interactable = true;
+    public GameObject[] pageContents = new GameObject[0];
     public int TotalPageCount => bookPages == null ? 0 : bookPages.Length;
 
     bool pageDragging, forward;
+
+    void Start() { ShowOpenPages(); }
+
+    void ShowOpenPages()
+    {
+        for (int i = 0; i < pageContents.Length; i++) pageContents[i].SetActive(i == currentPage - 1 || i == currentPage);
+    }
 
     public void OnMouseDragRightPage()
     {
@@ -30,6 +39,7 @@ public class Book : MonoBehaviour
         if (!interactable || !pageDragging) return;
         pageDragging = false;
         currentPage += forward ? 2 : -2;
+        ShowOpenPages();
         On_Flip?.Invoke();
     }
 }

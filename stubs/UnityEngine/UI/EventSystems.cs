@@ -1,4 +1,7 @@
 // Stand-in for Unity's UnityEngine.EventSystems (Unity can't be had here).
+using System.Collections.Generic;
+using UnityEngine.Events;
+
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
@@ -47,5 +50,35 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler
     {
         void OnPointerClick(PointerEventData eventData);
+    }
+
+    public enum EventTriggerType { BeginDrag = 13, EndDrag = 14 }
+
+    // The scene's event triggers: each entry's callback runs on its event, raised by the host's pointer.
+    public class EventTrigger : MonoBehaviour
+    {
+        [System.Serializable]
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+        [System.Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers { get; set; } = new List<Entry>();
+
+        public virtual void OnBeginDrag(PointerEventData eventData) { Execute(EventTriggerType.BeginDrag, eventData); }
+
+        public virtual void OnEndDrag(PointerEventData eventData) { Execute(EventTriggerType.EndDrag, eventData); }
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (Entry entry in triggers)
+            {
+                if (entry.eventID == id) entry.callback.Invoke(eventData);
+            }
+        }
     }
 }
