@@ -64,10 +64,10 @@ public static class Game
     /// </summary>
     public static void Drag(Vector2 from, Vector2 to)
     {
-        EventTrigger trigger = UnityEngine.Object.FindObjectsOfType<EventTrigger>().FirstOrDefault(t => Reachable(t.transform)
-            && ((RectTransform)t.transform).rect.Contains(t.transform.InverseTransformPoint(from)));
         Host.Touch(ToScreen(from), TouchPhase.Began);
         Frame();
+        EventTrigger trigger = UnityEngine.Object.FindObjectsOfType<EventTrigger>().FirstOrDefault(t => Reachable(t.transform)
+            && ((RectTransform)t.transform).rect.Contains(t.transform.InverseTransformPoint(from)));
         for (int i = 1; i <= 10; i++)
         {
             Vector2 screen = ToScreen(Vector2.Lerp(from, to, i / 10f));
@@ -103,6 +103,7 @@ public static class Game
     /// <summary>Clicks the UI Button or Toggle on the active object of that name that a pointer can reach, as the EventSystem would.</summary>
     public static bool Press(string name)
     {
+        Host.StartPending();
         GameObject go = GameObject.Find(name);
         if (go == null || !Reachable(go.transform))
         {

@@ -111,7 +111,6 @@ public class HomeTests : GameTest
             StartHome(journal: false);
             PlayerPrefs.DeleteKey("skip");
             BufferManager.SetVar(BufferManager.Vars.GeorgeIsActive, !comes);
-            Assert.False(Game.Press(button));
             CloseTheThreeLists();
             WaitFor(() => Home.tableGeorgeChoice.localScale == Vector3.one);
             Assert.True(Game.Press(button));

@@ -30,8 +30,9 @@ public class MainMenuTests : GameTest
         Assert.True(Game.Press("PlayHard"));
         Game.Frame();
         Assert.True(GameObject.Find("LoadingBar").activeInHierarchy);
-        Game.Wait(1);
-        Assert.Equal("HomeScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        WaitFor(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 1);
+        Assert.False(Game.Press("GeorgeGoesShopping"));
+        Game.Frame();
         Assert.Equal(1f, progress);
         Assert.Equal(EnumsOfGame.GameMode.Hard, BufferManager.GetVar(BufferManager.Vars.GameMode));
         Assert.Equal(Scenes.MainMenuScene, BufferManager.GetVar(BufferManager.Vars.PreviousScene));

@@ -45,6 +45,9 @@ namespace UnityEngine
             SceneManager.ProcessPending();
         }
 
+        // Before the host's UI event between frames: Start runs for what a scene load made, as before Unity's EventSystem update.
+        public static void StartPending() => Engine.StartPhase();
+
         public static void Frames(float seconds, float dt = 1f / 30)
         {
             int n = (int)Math.Ceiling(seconds / dt - 1e-4);
