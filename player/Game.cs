@@ -18,8 +18,8 @@ public static class Game
         Host.Out = output ?? Console.Out;
         Host.PrefsPath = prefsPath ?? Path.Combine(Environment.CurrentDirectory, "player.prefs");
         SceneBuilders.RegisterAll();
-        // The game's Resources folder holds its sounds: here each is a silent placeholder clip.
-        Host.MissingResource = name => AudioClip.Placeholder(name, 1f);
+        // The game's Resources folder holds its sounds and the finger: here silent clips and a blank sprite.
+        Host.MissingResource = name => name == "finger" ? Sprite.Placeholder(name) : AudioClip.Placeholder(name, 1f);
         Host.LoadFirstScene(firstScene);
     }
 

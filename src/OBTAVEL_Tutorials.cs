@@ -38,7 +38,7 @@ namespace OBTAVEL_Tutorials
 
             finger = new GameObject("TutorialFinger");
             SpriteRenderer renderer = finger.AddComponent<SpriteRenderer>();
-            renderer.sprite = Sprite.Placeholder("finger");
+            renderer.sprite = Resources.Load<Sprite>("finger");
             renderer.sortingOrder = 100;
             FingerObject holder = finger.AddComponent<FingerObject>();
 
