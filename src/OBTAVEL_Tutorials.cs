@@ -6,10 +6,7 @@ namespace OBTAVEL_Tutorials
 {
     public enum Directions
     {
-        Left,
-        Right,
-        Up,
-        Down
+        Left
     }
 
     /// <summary>
@@ -42,7 +39,7 @@ namespace OBTAVEL_Tutorials
             renderer.sortingOrder = 100;
             FingerObject holder = finger.AddComponent<FingerObject>();
 
-            sequence = step.Build(finger.transform, holder);
+            sequence = step.Build(finger.transform);
             sequence.SetLoops(step.Loops, step.LoopType).OnComplete(() =>
             {
                 Stop();
@@ -67,19 +64,11 @@ namespace OBTAVEL_Tutorials
     }
 
     /// <summary>
-    /// Sits on the finger: keeps it on a followed target and kills its tweens when a scene load
-    /// destroys it.
+    /// Sits on the finger: kills its tweens when a scene load destroys it.
     /// </summary>
     public class FingerObject : MonoBehaviour
     {
         public Sequence sequence;
-        public Transform follow;
-
-        void LateUpdate()
-        {
-            if (follow != null)
-                transform.position = follow.position;
-        }
 
         void OnDestroy()
         {
@@ -133,7 +122,7 @@ namespace OBTAVEL_Tutorials
         /// <summary>
         /// Places the finger and builds one run of the gesture.
         /// </summary>
-        public abstract Sequence Build(Transform finger, FingerObject holder);
+        public abstract Sequence Build(Transform finger);
 
         /// <summary>
         /// Press at from, move to to, release and wait.
@@ -156,8 +145,6 @@ namespace OBTAVEL_Tutorials
     public class Tap : Step
     {
         private Vector3 position;
-        private Transform target;
-        private bool follow;
 
         public Tap(Vector3 position)
         {
@@ -165,21 +152,16 @@ namespace OBTAVEL_Tutorials
         }
 
         /// <summary>
-        /// With follow the finger stays on the target as it moves; without, it taps where the
-        /// target is now.
+        /// Taps where the target is now; its one caller passes follow false.
         /// </summary>
-        public Tap(Transform target, bool follow = true)
+        public Tap(Transform target, bool follow)
         {
-            this.target = target;
-            this.follow = follow;
             position = target.position;
         }
 
-        public override Sequence Build(Transform finger, FingerObject holder)
+        public override Sequence Build(Transform finger)
         {
             finger.position = position;
-            if (follow)
-                holder.follow = target;
 
             Sequence seq = DOTween.Sequence();
             seq.Append(finger.DOScale(PressScale, PressTime));
@@ -204,7 +186,7 @@ namespace OBTAVEL_Tutorials
             this.duration = duration;
         }
 
-        public override Sequence Build(Transform finger, FingerObject holder)
+        public override Sequence Build(Transform finger)
         {
             return PressAndMove(finger, from, to, duration);
         }
@@ -230,7 +212,7 @@ namespace OBTAVEL_Tutorials
             this.pathMode = pathMode;
         }
 
-        public override Sequence Build(Transform finger, FingerObject holder)
+        public override Sequence Build(Transform finger)
         {
             finger.position = from;
             Sequence seq = DOTween.Sequence();
@@ -240,37 +222,21 @@ namespace OBTAVEL_Tutorials
     }
 
     /// <summary>
-    /// A swipe through position in the given direction.
+    /// A swipe through position in the given direction, which is always Left.
     /// </summary>
     public class Swipe : Step
     {
         private const float Length = 2f;
         private Vector3 position;
-        private Directions direction;
 
         public Swipe(Vector3 position, Directions direction)
         {
             this.position = position;
-            this.direction = direction;
         }
 
-        public override Sequence Build(Transform finger, FingerObject holder)
+        public override Sequence Build(Transform finger)
         {
-            Vector3 dir = Vector3.left;
-            switch (direction)
-            {
-                case Directions.Right:
-                    dir = Vector3.right;
-                    break;
-                case Directions.Up:
-                    dir = Vector3.up;
-                    break;
-                case Directions.Down:
-                    dir = Vector3.down;
-                    break;
-            }
-
-            Vector3 half = dir * (Length * 0.5f);
+            Vector3 half = Vector3.left * (Length * 0.5f);
             return PressAndMove(finger, position - half, position + half, 0.5f);
         }
     }

@@ -121,10 +121,8 @@ public class SharedCodeTests : GameTest
         Assert.Equal(1, completed);
         Assert.Null(GameObject.Find("TutorialFinger"));
 
-        Transform target = SceneBuilders.Make("Target", null, 3, 3).transform;
-        FingerTutorial tap = new FingerTutorial(new Tap(target).SetLoops(-1).OnComplete(() => completed++));
+        FingerTutorial tap = new FingerTutorial(new Tap(new Vector3(-3, 1)).SetLoops(-1).OnComplete(() => completed++));
         tap.Play();
-        target.position = new Vector3(-3, 1);
         Game.Wait(5);
         Assert.Equal(new Vector3(-3, 1), GameObject.Find("TutorialFinger").transform.position);
         tap.Stop();

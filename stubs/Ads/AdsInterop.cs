@@ -11,7 +11,7 @@ namespace GoogleMobileAds.Api
 public static class AdsInterop
 {
     public enum AdPosition { Top_Centered, Top_Left, Top_Right, Middle_Centered, Middle_Left, Middle_Right, Bottom_Centered, Bottom_Left, Bottom_Right }
-    public enum AdSize { Standard_banner, IAB_MRECT, IAB_BANNER, IAB_LEADERBOARD, Smart_banner }
+    public enum AdSize { Smart_banner }
 
     public static event Action<string, bool> OnBannerEvent, OnInterstitialEvent, OnNativeEvent, OnRewardedEvent;
     public static event Action OnHideBannerAd;

@@ -167,7 +167,7 @@ namespace DG.Tweening
             => Make(image, () => image.color.a, a => { var c = image.color; c.a = a; image.color = c; }, endValue, duration);
 
         // Moves along straight lines from the current position through the waypoints at even speed
-        // (CatmullRom is treated as Linear; the path mode only sets orientation in DOTween, unused here).
+        // (the path mode only sets orientation in DOTween, unused here).
         public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D)
         {
             var tw = new Tweener(t, duration);

@@ -7,10 +7,10 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
     public delegate void TweenCallback<in T>(T value);
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
     public enum RotateMode { Fast, FastBeyond360 }
-    public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathType { Linear }
+    public enum PathMode { Full3D }
 
     public abstract class Tween
     {
@@ -99,7 +99,7 @@ namespace DG.Tweening
     public class Tweener : Tween
     {
         internal Action capture;      // reads the start value when the tween starts
-        internal Action<float> setAt; // sets the value at eased progress (0..1, +loop for Incremental)
+        internal Action<float> setAt; // sets the value at eased progress (0..1)
         internal Func<float> distance; // start-to-end distance, for SetSpeedBased
 
         internal Tweener(object target, float duration)
@@ -119,9 +119,7 @@ namespace DG.Tweening
         {
             float p = duration > 0 ? pos / duration : 1;
             if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1 - p;
-            float e = Eases.Evaluate(ease, p);
-            if (loopType == LoopType.Incremental) e += loop;
-            setAt(e);
+            setAt(Eases.Evaluate(ease, p));
         }
     }
 

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
+    public enum KeyCode { Escape = 27 }
 
     public struct Touch
     {
@@ -31,8 +31,6 @@ namespace UnityEngine
         }
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButtonDown(int button) => button == 0 && touching && current.phase == TouchPhase.Began;
-        public static bool GetMouseButton(int button) => button == 0 && touching && current.phase != TouchPhase.Ended && current.phase != TouchPhase.Canceled;
-        public static bool GetMouseButtonUp(int button) => button == 0 && touching && (current.phase == TouchPhase.Ended || current.phase == TouchPhase.Canceled);
         public static bool GetKeyDown(KeyCode key) => keysNow.Contains(key);
 
         internal static void Queue(Vector2 pos, TouchPhase phase) => touchQueue.Enqueue(new KeyValuePair<Vector2, TouchPhase>(pos, phase));

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
@@ -68,12 +68,9 @@ namespace UnityEngine.SceneManagement
         {
             if (!Check(name)) return;
             var scene = new Scene { m_name = name, m_index = names.IndexOf(name) };
-            if (mode == LoadSceneMode.Single)
-            {
-                foreach (var go in Engine.objects.ToArray())
-                    if (!go.destroyed && !go.dontDestroy && ReferenceEquals(go.transform.par, null)) Engine.DestroyNow(go);
-                active = scene;
-            }
+            foreach (var go in Engine.objects.ToArray())
+                if (!go.destroyed && !go.dontDestroy && ReferenceEquals(go.transform.par, null)) Engine.DestroyNow(go);
+            active = scene;
             Host.Log("scene: " + name);
             Engine.Build(builders[name]);
             sceneLoaded?.Invoke(scene, mode);

@@ -72,7 +72,7 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { UnscaledTime }
 
     // Holds parameters only; no animation is played.
     public class Animator : Behaviour
