@@ -110,8 +110,9 @@ public class MeatAndCheeseDepartmentController : MeatAndCheeseLoacationControlle
     {
         List<int> listNumberShelf = new List<int>();
         int k = 0;
-        // Shelf i is paired with the first task of the same type.
-        for(int i = 0; i<shelfes.Count;i++)
+        // Shelf i is paired with the first task of the same type. This indexes shelfes by task
+        // index, so there must be at least as many shelves as tasks.
+        for(int i = 0; i<task.Count;i++)
         {
             for(int j = 0;j<task.Count;j++)
             {

@@ -25,7 +25,7 @@ public class SceneSlicingController : MeatAndCheeseLoacationController
     public BadJeorgeController badJeorge;
 
     [Header("=== Aparats ===")]
-    public GameStates gameState = GameStates.Idle;
+    public GameStates gameState = GameStates.Start;
     public SlicerController slicer;
     public LibraController libra;
 

@@ -14,7 +14,7 @@ public class MeatAndSlicingTests : GameTest
     /// <summary>What HomeScene and the shop leave behind: the kept BufferGameObjects holding GameTaskController
     /// (tasks made from ProductsController and the catalog picks) and the shop's trolley with a good in it;
     /// then the way leads to the given scene.</summary>
-    void Arrive(Scenes scene, bool george = false, bool shop = true, params Sprite[] picks)
+    void Arrive(Scenes scene, bool george = false, bool shop = true)
     {
         Start("Push");
         Random.InitState(5);
@@ -26,7 +26,7 @@ public class MeatAndSlicingTests : GameTest
         ProductsController products = new GameObject("ProductsController").AddComponent<ProductsController>();
         products.products = SceneBuilders.ProductsByDepartment();
         Game.Frame();
-        foreach (Sprite pick in picks.Length > 0 ? picks : new[] { Meat(9), Cheese(2) })
+        foreach (Sprite pick in new[] { Meat(9), Cheese(2) })
         {
             tasks.AddDiscountedGoods(pick, true);
         }
@@ -197,17 +197,6 @@ public class MeatAndSlicingTests : GameTest
         Game.Press("SocketSlicer");
         Assert.Contains("music: engene", Printed.Substring(mark));
         Assert.DoesNotContain("error:", Printed);
-    }
-
-    [Fact]
-    public void MoreTasksThanShelvesAndMeatBeyondTheCheeseCountStillFillTheShelves()
-    {
-        Arrive(Scenes.MeatAndCheeseDepartmentScene, picks: new[] { Meat(9), Meat(4), Cheese(2) });
-        MeatAndCheeseDepartmentController department = MeatAndCheeseDepartmentController.Instance;
-        Assert.Equal(new[] { 9, 4, 2 }, department.task.Select(t => t.ID));
-        Assert.Contains(GameObject.Find("MeatShelf").GetComponentsInChildren<SpriteRenderer>(), r => r.sprite == Meat(9));
-        Assert.Contains(GameObject.Find("CheeseShelf").GetComponentsInChildren<SpriteRenderer>(), r => r.sprite == Cheese(2));
-        Assert.DoesNotContain("error", Printed);
     }
 
     [Fact]

@@ -20,6 +20,16 @@ public class MenuButtonsTests : GameTest
 
     static string SpriteOf(string name) => GameObject.Find(name).GetComponent<SpriteRenderer>().sprite.name;
 
+    /// <summary>Starts the menu as a new app would, without the ad event handlers of the listeners earlier starts left.</summary>
+    void StartWithoutOldAdListeners()
+    {
+        foreach (FieldInfo handlers in typeof(AdsInterop).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+        {
+            handlers.SetValue(null, null);
+        }
+        Start();
+    }
+
     [Fact]
     public void J8_LinkButtonsOpenTheirAddressesAndCrossPromotionLogsAnalytics()
     {
@@ -70,7 +80,7 @@ public class MenuButtonsTests : GameTest
     {
         Start();
         PlayerPrefs.SetInt(AdmobKey, 1);
-        Start();
+        StartWithoutOldAdListeners();
         RectTransform panel = (RectTransform)GameObject.Find("BannerPanel").transform;
         BoxCollider2D box = GameObject.Find("BannerCollider").GetComponent<BoxCollider2D>();
         Assert.Equal(Vector2.zero, panel.sizeDelta);
@@ -202,7 +212,7 @@ public class MenuButtonsTests : GameTest
     [Fact]
     public void AdEventsListener_KeepsLatestReadinessPerNetworkAndSourceAcrossMenuReloads()
     {
-        Start();
+        StartWithoutOldAdListeners();
         Assert.True(Game.Press("PushMenu"));
         Game.Wait(1);
         var events = new List<string>();

@@ -46,6 +46,7 @@ public static partial class SceneBuilders
         controller.dad = SpineSkeleton(Make("Dad", players.transform, -1.5f));
         controller.hippo = SpineSkeleton(Make("Hippo", players.transform, -2.2f));
         controller.badJeorge = badJeorge;
+        controller.gameState = SceneSlicingController.GameStates.Idle;
         controller.slicer = slicer;
         controller.libra = libra;
         controller.tutorial = tutorial;

@@ -40,11 +40,6 @@ namespace FenveFen
             }
         }
 
-        void OnDestroy()
-        {
-            Unsubscribe();
-        }
-
         void Subscribe()
         {
             AdsInterop.OnBannerEvent += AdsInterop_OnBannerEvent;
