@@ -100,10 +100,28 @@ public class CheckoutTests : GameTest
 
     static GameObject[] Bags => Register.insertPoint.GetComponentsInChildren<PackageForGoods>().Select(p => p.gameObject).ToArray();
 
+    /// <summary>Adds up each price the register shows as a good rides the conveyor.</summary>
+    class Prices : MonoBehaviour
+    {
+        public int count, sum;
+        string total = Register.textCostAll.text;
+
+        void Update()
+        {
+            if (Register.textCostAll.text != total)
+            {
+                total = Register.textCostAll.text;
+                count++;
+                sum += int.Parse(Register.textCost.text);
+            }
+        }
+    }
+
     [Fact]
     public void J25_TrolleyGoodsRideTheConveyorPriceAddsUpBagsCloseCashierAsksHowToPay()
     {
         ArriveFromFruits(Mode.Easy);
+        Prices prices = new GameObject("Prices").AddComponent<Prices>();
         Game.Wait(1);
         Assert.Equal(PlaygroundController.GameStates.CheckOutAnimatoin, Shop.gameState);
         Assert.Equal(9, Shop.trolley.goodsInTrolley.Count);
@@ -115,7 +133,8 @@ public class CheckoutTests : GameTest
         Checkout();
 
         Assert.Empty(Shop.trolley.goodsInTrolley);
-        Assert.InRange(Register.GetCostAll, 9 * 3, 9 * 11);
+        Assert.Equal(9, prices.count);
+        Assert.Equal(prices.sum, Register.GetCostAll);
         Assert.Equal(Register.GetCostAll.ToString(), Text("CostAllText"));
         Assert.Equal(4, Bags.Length);
         Assert.Contains("sound: CheckoutBeep", Printed);

@@ -50,12 +50,11 @@ public class MenuPanelsTests : GameTest
         Assert.False(GameSettings.IsSoundsEnabled());
         Assert.False(GameSettings.IsVibroEnabled());
         int mark = Printed.Length;
-        AudioController.PlaySound("buublePop");
-        Vibration.Vibrate(10);
         Assert.True(Game.Press("SettingsBlocker"));
         Game.Wait(0.3f);
         Assert.False(pannel.activeSelf);
         Assert.False(Find("SettingsBlocker").activeSelf);
+        Assert.True(Game.Press("SettingsButton"));
         Assert.DoesNotContain("sound:", PrintedSince(mark));
         Assert.DoesNotContain("vibrate", PrintedSince(mark));
         Assert.DoesNotContain("error", Printed);

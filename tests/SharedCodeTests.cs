@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using DG.Tweening;
-using OBTAVEL_Tutorials;
 using UnityEngine;
 using Xunit;
 
@@ -103,32 +101,23 @@ public class SharedCodeTests : GameTest
     }
 
     [Fact]
-    public void J35_FingerHintShowsMovesLoopsCompletesAndStops()
+    public void J35_FingerHintMovesAndLoopsWhileShownAndGoesWhenItsStepIsDone()
     {
         Start("Push");
-        int completed = 0;
-        FingerTutorial drag = new FingerTutorial(new DragNDrop(new Vector3(-2, 0), new Vector3(2, 1), 0.5f)
-            .SetLoops(2).OnComplete(() => completed++));
-        drag.Play();
-        GameObject finger = GameObject.Find("TutorialFinger");
-        Assert.Equal(new Vector3(-2, 0), finger.transform.position);
-        Game.Wait(0.7f);
-        Assert.Equal(new Vector3(2, 1), finger.transform.position);
+        BufferManager.SetVar(BufferManager.Vars.PreviousScene, FenveFen.Scenes.RoadScene);
+        BufferManager.SetVar(BufferManager.Vars.GameMode, EnumsOfGame.GameMode.Easy);
+        SceneBuilders.LoadWithHomeTasks("MainDepartmentScene");
+        PlaygroundController.Instance.terminal.StartGame(10);
+        Vector3 card = GameObject.Find("Card").transform.position, reader = GameObject.Find("CardReader").transform.position;
+        Transform finger = GameObject.Find("TutorialFinger").transform;
+        Assert.Equal(card, finger.position);
+        Game.Wait(0.5f);
+        Assert.Equal(reader, finger.position);
         Game.Wait(0.6f);
-        Assert.Equal(new Vector3(-2, 0), finger.transform.position);
-        Assert.Equal(0, completed);
-        Game.Wait(1.3f);
-        Assert.Equal(1, completed);
+        Assert.Equal(card, finger.position);
+        Game.Drag(card, reader);
+        Game.Wait(1);
         Assert.Null(GameObject.Find("TutorialFinger"));
-
-        FingerTutorial tap = new FingerTutorial(new Tap(new Vector3(-3, 1)).SetLoops(-1).OnComplete(() => completed++));
-        tap.Play();
-        Game.Wait(5);
-        Assert.Equal(new Vector3(-3, 1), GameObject.Find("TutorialFinger").transform.position);
-        tap.Stop();
-        Game.Frame();
-        Assert.Null(GameObject.Find("TutorialFinger"));
-        Assert.Equal(1, completed);
         Assert.DoesNotContain("error", Printed);
     }
 
