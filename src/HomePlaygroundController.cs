@@ -103,8 +103,7 @@ public class HomePlaygroundController : MonoBehaviour
             // played and the mother goes straight to handing over the card.
             _tergetCardOptions.offset = 1f;
             // Kills only the tween most recently stored in MamTweeen; earlier delayed calls in the
-            // chain that already fired are unaffected, and pending calls held only in tweeens
-            // still run.
+            // chain that already fired are unaffected.
             MamTweeen.Kill();
             ShowTask(_tergetCardOptions.showingOb, _tergetCardOptions.scale, _tergetCardOptions.offset, _tergetCardOptions.isList,true);
         }
@@ -170,7 +169,7 @@ public class HomePlaygroundController : MonoBehaviour
                         dad.state.AddAnimation(0,"Idle3",false,0);
 
                         georg.state.SetAnimation(2, "Happy", true);
-                        tweeens.Add(DOVirtual.DelayedCall(AudioController.PlaySound("ji-1"),()=>
+                        tweeens.Add(MamTweeen = DOVirtual.DelayedCall(AudioController.PlaySound("ji-1"),()=>
                         {
                             georg.state.SetAnimation(2, "Idle2", true);
                             if (isList)

@@ -182,6 +182,17 @@ public class HomeTests : GameTest
     }
 
     [Fact]
+    public void J13_SkipDuringGeorgesLineStopsTheRestOfTheIntro()
+    {
+        StartHome(journal: false);
+        PlayerPrefs.SetString("skip", string.Empty);
+        WaitFor(() => Printed.Contains("sound: ji-1"));
+        Assert.True(Game.Press("BtnSkip"));
+        Game.Wait(10);
+        Assert.DoesNotContain("sound: dh-1", Printed);
+    }
+
+    [Fact]
     public void PicksAreIgnoredUntilTheJournalIsOpenCanBeUndoneAndGoodsWithoutDiscountUndoThemselves()
     {
         StartHome(journal: true);
