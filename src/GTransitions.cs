@@ -89,6 +89,7 @@ public static class GTransitions
                 // Ends the tween on its next Update, which applies the to value and queues onEnd;
                 // onStart also fires then if the delay had not passed.
                 pair.time = pair.duration + pair.delay;
+                pair.pause = false;
                 found     = true;
             }
         }

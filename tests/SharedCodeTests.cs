@@ -103,6 +103,21 @@ public class SharedCodeTests : GameTest
     }
 
     [Fact]
+    public void J34_CompletingAPausedTransitionEndsItAtItsEndValues()
+    {
+        StartTransitions();
+        GameObject go = Sprite("Paused");
+        bool ended = false;
+        GEffects.MoveTo(go, 1, 5, -1, 0, null, () => ended = true);
+        Game.Wait(0.5f);
+        GEffects.PauseTransition(go, true);
+        GEffects.CompleteTransition(go);
+        Game.Frame();
+        Assert.True(ended);
+        Assert.Equal(new Vector3(5, -1, 0), go.transform.position);
+    }
+
+    [Fact]
     public void J35_FingerHintShowsMovesLoopsCompletesAndStops()
     {
         Start("Push");
