@@ -34,6 +34,11 @@ public class BadJeorgeController : MonoBehaviour
         socket.state.SetAnimation(0, "Idle", true);
     }
 
+    private void OnDisable()
+    {
+        _cableTween.Kill();
+    }
+
     public void Jump()
     {
         george.state.SetAnimation(0, "Jump", false);

@@ -200,6 +200,18 @@ public class MeatAndSlicingTests : GameTest
     }
 
     [Fact]
+    public void J33_AnUnplugPendingWhenTheSlicingSceneEndsEndsWithIt()
+    {
+        Arrive(Scenes.SlicingScene, george: true);
+        SceneSlicingController.Instance.EndAnimaion();
+        Game.Wait(3);
+        SceneSlicingController.Instance.badJeorge.Run(1);
+        WaitFor(() => Printed.Contains("scene: MainDepartmentScene"));
+        Game.Wait(2);
+        Assert.DoesNotContain("error:", Printed);
+    }
+
+    [Fact]
     public void MoreTasksThanShelvesAndMeatBeyondTheCheeseCountStillFillTheShelves()
     {
         Arrive(Scenes.MeatAndCheeseDepartmentScene, picks: new[] { Meat(9), Meat(4), Cheese(2) });
