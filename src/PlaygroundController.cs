@@ -394,7 +394,7 @@ public class PlaygroundController : MonoBehaviour {
     void UpdateGeorge() {
         if (georgeIsActive) {
             if (georgeTaskList.Count > 0) {
-                if (georgeTaskList[0] != null) {
+                if (georgeTaskList[0] != null && !trolley.goodsInTrolley.Contains(georgeTaskList[0])) {
                     if (Mathf.Abs(georgeTaskList[0].transform.position.x - georgeTranasform.position.x) < 0.5f) {
                         georgeController.Jump();
                         georgeTaskList[0].GetComponent<GoodController>().touchAction("George");

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using FenveFen;
 using UnityEngine;
 using Xunit;
@@ -197,6 +198,19 @@ public class ShopTests : GameTest
         Assert.Single(Trolley.goodsInTrolley);
         Assert.Equal("Jump", Shop.georgeController.spineSkeleton.state.GetCurrent(0).Animation.Name);
         Assert.DoesNotContain("Exception", Printed);
+    }
+
+    [Fact]
+    public void J25_GeorgeLeavesAGoodAlreadyInTheTrolleyThere()
+    {
+        Random.InitState(1);
+        StartWalking(george: true);
+        var georges = (List<GoodController>)typeof(PlaygroundController).GetField("georgeTaskList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Shop);
+        GoodController good = georges.First(g => !g.isHeap);
+        WaitFor(() => OnScreen.Contains(good));
+        Game.Tap(good.gameObject);
+        Game.Wait(3);
+        Assert.Equal("placeholder", good.transform.parent.tag);
     }
 
     static void WaitForScene(string scene, float seconds = 20)
