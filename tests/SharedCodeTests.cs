@@ -118,10 +118,8 @@ public class SharedCodeTests : GameTest
     [Fact]
     public void J35_FingerHintMovesAndLoopsWhileShownAndGoesWhenItsStepIsDone()
     {
-        Start("Push");
-        BufferManager.SetVar(BufferManager.Vars.PreviousScene, FenveFen.Scenes.RoadScene);
+        StartShop();
         BufferManager.SetVar(BufferManager.Vars.GameMode, EnumsOfGame.GameMode.Easy);
-        SceneBuilders.LoadWithHomeTasks("MainDepartmentScene");
         PlaygroundController.Instance.terminal.StartGame(10);
         Vector3 card = GameObject.Find("Card").transform.position, reader = GameObject.Find("CardReader").transform.position;
         Transform finger = GameObject.Find("TutorialFinger").transform;
