@@ -101,7 +101,6 @@ public class HomePlaygroundController : MonoBehaviour
             AudioController.Release(true);
             // Skip replays the task through ShowTask with skip set, so the department line is not
             // played and the mother goes straight to handing over the card.
-            _tergetCardOptions.offset = 1f;
             // Kills only the tween most recently stored in MamTweeen; earlier delayed calls in the
             // chain that already fired are unaffected.
             MamTweeen.Kill();
@@ -120,9 +119,7 @@ public class HomePlaygroundController : MonoBehaviour
     {
         _tergetCardOptions.showingOb = showingOb;
         _tergetCardOptions.scale = scale;
-        // Offset is stored as 1 regardless of the argument; a Skip after this point therefore
-        // always moves the card to local (1,1).
-        _tergetCardOptions.offset = 1f;
+        _tergetCardOptions.offset = offset;
         _tergetCardOptions.isList = isList;
         
         string[] voice = {"dh-1", "dh-2"};
@@ -154,7 +151,7 @@ public class HomePlaygroundController : MonoBehaviour
                     mam.state.SetAnimation(0, "Idle2", true);
                     
                         georg.state.SetAnimation(0, "GetUp", false);
-                        georg.state.SetAnimation(0, "Happy", false);
+                        georg.state.AddAnimation(0, "Happy", false, 0);
                         georg.state.AddAnimation(1, "Idle2", false, 0);
 
                         hippo.state.SetAnimation(0, "GetUp", false);
@@ -348,9 +345,7 @@ public class HomePlaygroundController : MonoBehaviour
             georg.state.SetAnimation(4, "Happy", false);
             georg.state.AddAnimation(0, "Idle2", false, 0);
 
-            AudioController.PlaySound("ji-2");
-            AudioController.PlaySound("ji-3");
-            tweeens.Add(DOVirtual.DelayedCall(1, () =>
+            tweeens.Add(DOVirtual.DelayedCall(AudioController.PlaySound(new[] {"ji-2", "ji-3"}), () =>
             {
                 hippo.state.SetAnimation(7,"Say",true);
                 SetFocus(hippo.transform.position);
@@ -545,11 +540,10 @@ public class HomePlaygroundController : MonoBehaviour
                 list.gameObject.SetActive(true);
                 list.Init();
                 list.InitLsit();
-                // Sets the skip target to the list; offset 0 here is later forced to 1 by Skip
-                // before use.
+                // Sets the skip target to the list, as shown by the ShowTask call below.
                 _tergetCardOptions.showingOb = list.transform;
-                _tergetCardOptions.scale = 1;
-                _tergetCardOptions.offset = 0;
+                _tergetCardOptions.scale = 1.02f;
+                _tergetCardOptions.offset = 1;
                 _tergetCardOptions.isList = true;
                 Repeat();
                 ShowTask(list.transform, 1.02f, 1, true, false);
