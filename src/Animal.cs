@@ -9,10 +9,7 @@ using System.Collections.Generic;
 public class Animal : MonoBehaviour
 {
     public static System.Action On_EndFly = delegate { };
-    /// <summary>
-    /// Static, so every Animal shares the Animator of whichever instance ran Awake last.
-    /// </summary>
-    static Animator _animator;
+    Animator _animator;
     bool isFly = false;
     public List<Transform> points;
 
@@ -139,9 +136,10 @@ public class Animal : MonoBehaviour
     public void GoTo(Vector2 point, float delay)
     {
         JumpFromTable();
-        DOVirtual.Float(1.5f, 0.2f, 2, UpdateSpeed).SetEase(Ease.Linear).SetDelay(delay);
+        Tween speed = DOVirtual.Float(1.5f, 0.2f, 2, UpdateSpeed).SetEase(Ease.Linear).SetDelay(delay);
         transform.DOMove(point, 1.5f).SetEase(Ease.OutQuad).SetDelay(delay).OnComplete(delegate
         {
+            speed.Kill();
             _animator.speed = 1;
             Idle();
         });

@@ -17,12 +17,9 @@ public class CanvasBlocker : MonoBehaviour, IPointerClickHandler
         if (OnCanvasLocked != null) OnCanvasLocked(true);
     }
 
-    /// <summary>
-    /// Raises true on disable too, so listeners never receive false from here.
-    /// </summary>
     private void OnDisable()
     {
-        if (OnCanvasLocked != null) OnCanvasLocked(true);
+        if (OnCanvasLocked != null) OnCanvasLocked(false);
     }
 
     void Action()

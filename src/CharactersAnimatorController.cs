@@ -185,7 +185,7 @@ public class CharactersAnimatorController : MonoBehaviour {
 	//Animation
 	public void Say () {
 		if (spineSkeleton != null) {
-			mouth.state.SetAnimation (0, "SayCycle", true);
+			(mouth != null ? mouth : spineSkeleton).state.SetAnimation (0, "SayCycle", true);
 		}
 	}
 
@@ -213,15 +213,16 @@ public class CharactersAnimatorController : MonoBehaviour {
 
 	public void Say (string[] text) {
 		if (spineSkeleton != null) {
-			mouth.state.SetAnimation (0, "SayCycle", true);
+			(mouth != null ? mouth : spineSkeleton).state.SetAnimation (0, "SayCycle", true);
 		}
 		DOVirtual.DelayedCall (AudioController.PlaySound (text), () => {
-			mouth.state.SetAnimation (0, "Say", false);
+			(mouth != null ? mouth : spineSkeleton).state.SetAnimation (0, "Say", false);
 		}, true);
 	}
 
 	public void Release () {
-		mouth.state.SetAnimation (0, "Say", false);
+		if (mouth != null)
+			mouth.state.SetAnimation (0, "Say", false);
 		spineSkeleton.state.SetAnimation (0, "Idle2", true);
 		AudioController.Release ();
 	}

@@ -145,6 +145,19 @@ public class CheckoutTests : GameTest
     }
 
     [Fact]
+    public void J25_PeppaWithoutAMouthSkeletonTalksWithHerBodyOnTheWayToTheCheckout()
+    {
+        ArriveFromFruits(Mode.Easy);
+        CharactersAnimatorController peppa = Shop.peppaController;
+        peppa.mouth = null;
+        peppa.Say();
+        Assert.Equal("SayCycle", peppa.spineSkeleton.state.GetCurrent(0).Animation.Name);
+        WaitFor(() => Printed.Contains("sound: hp-24"));
+        WaitFor(() => peppa.spineSkeleton.state.GetCurrent(0).Animation.Name == "Say", 10);
+        Assert.DoesNotContain("error: ", Printed);
+    }
+
+    [Fact]
     public void J26_CashNoteDraggedToPlateChangeTappedIntoWalletFinishes()
     {
         ArriveFromFruits(Mode.Easy);

@@ -139,6 +139,29 @@ public class HomeTests : GameTest
     }
 
     [Fact]
+    public void J16_ASecondAnimalLeavesTheParrotItsOwnAnimator()
+    {
+        Start("HomeScene");
+        Animal parrot = Home.parrot;
+        Animal other = UnityEngine.Object.Instantiate(parrot, new Vector3(6, -3, 0), Quaternion.identity);
+        Game.Wait(3);
+        Game.Tap(parrot.gameObject);
+        Game.Wait(1);
+        Assert.NotEqual(1f, parrot.GetComponent<Animator>().speed);
+        Assert.Equal(1f, other.GetComponent<Animator>().speed);
+    }
+
+    [Fact]
+    public void J14_ADragJustRightOfTheMiddleOfABookAwayFromXZeroTurnsTheRightPage()
+    {
+        StartHome(journal: true);
+        WaitFor(Home.GetActiveJournal);
+        Home.journal.transform.position = new Vector3(4, 0, 0);
+        Game.Drag(new Vector2(4.15f, 0), new Vector2(3.65f, 0));
+        Assert.Equal(2, Home.contentsInBookController.bookController.currentPage);
+    }
+
+    [Fact]
     public void EveryMainShopPickFromTheCatalogueKeepsItsOwnSlotOnMomsList()
     {
         Start("HomeScene");

@@ -84,6 +84,34 @@ public class MenuPanelsTests : GameTest
     }
 
     [Fact]
+    public void J3_TheBlockerReportsTheCanvasUnlockedWhenTheSettingsClose()
+    {
+        Start();
+        bool? locked = null;
+        CanvasBlocker.Callback record = l => locked = l;
+        CanvasBlocker.OnCanvasLocked += record;
+        Assert.True(Game.Press("SettingsButton"));
+        Assert.True(locked);
+        Game.Wait(0.3f);
+        Assert.True(Game.Press("SettingsBlocker"));
+        Game.Wait(0.3f);
+        CanvasBlocker.OnCanvasLocked -= record;
+        Assert.False(locked);
+    }
+
+    /// <summary>The editor's SpawnAllToggles action: no frame runs there to finish a deferred Destroy.</summary>
+    [Fact]
+    public void J4_SpawnAllTogglesLeavesOneTogglePerLanguageAtOnce()
+    {
+        Start();
+        LangButton button = Find("LangButton").GetComponent<LangButton>();
+        button.toggles_parrent = Find("LangContent").transform;
+        button.toggle_prefab = Object.Instantiate(Find("English"));
+        typeof(LangButton).GetMethod("SpawnToggles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(button, null);
+        Assert.Equal(System.Enum.GetValues(typeof(Languages.Language)).Length, button.toggles_parrent.childCount);
+    }
+
+    [Fact]
     public void J5_PauseInTheShopStopsTimeShowsPanelOnUnscaledTimeAndEscapeResumes()
     {
         StartShop();

@@ -59,7 +59,7 @@ namespace FenveFen
 
         /// <summary>
         /// Objects are activated before the show tween and deactivated only after the hide tween
-        /// completes, so the scale animation stays visible.
+        /// completes, so the scale animation stays visible; not if the panel was shown again meanwhile.
         /// </summary>
         protected virtual void AnimatePanel(bool show, bool use_tween)
         {
@@ -75,7 +75,7 @@ namespace FenveFen
                 TweenParams tp = new TweenParams().SetEase(easing)
                     .SetUpdate(true).OnComplete(delegate
                     {
-                        if (!show)
+                        if (!show && !pannel_shown)
                         {
                             ActivatePanelObjects(show);
                         }

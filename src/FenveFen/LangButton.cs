@@ -31,7 +31,7 @@ namespace FenveFen
                 // Walks children backwards so removal does not shift the indices still to visit.
                 for (int i = toggles_parrent.childCount - 1; i >= 0; --i)
                 {
-                    GameObject.Destroy(toggles_parrent.GetChild(i).gameObject);
+                    GameObject.DestroyImmediate(toggles_parrent.GetChild(i).gameObject);
                 }
 
                 ToggleGroup tg = toggles_parrent.GetComponent<ToggleGroup>();
