@@ -220,14 +220,14 @@ public class GoodController : InputBase
 			if (obj.tag=="heap")
 			{
 				//anim
-				obj.transform.DOLocalMoveY(obj.transform.position.y + 3.0f, 0.5f).OnComplete(()=>{
+				obj.transform.DOLocalMoveY(obj.transform.localPosition.y + 3.0f, 0.5f).OnComplete(()=>{
 					// Heap copies are dropped behind the shelf, then destroyed, since the heap
 					// itself never left the shelf.
 					obj.spriteRenderer.sortingOrder = 0;
 					obj.transform.DOLocalMove(new Vector3 (0, 0, 0), 0.5f).OnComplete(()=>{
 						// Only this scene tracks heap copies in animatedObjects, so removal is
 						// limited to it.
-						if(SceneLoader.Instance.GetTargetScene() == Scenes.MeatAndCheeseDepartmentScene)
+						if(SceneLoader.Instance.GetTargetScene() == Scenes.MainDepartmentScene)
 						{
 							for (int i = 0; i < PlaygroundController.Instance.animatedObjects.Count; i++)
 							{	

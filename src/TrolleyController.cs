@@ -88,14 +88,12 @@ public class TrolleyController : InputBase
 
 		}
 
+		GameObject itemPlaceHolder = item.transform.parent.gameObject;
 		item.transform.parent =  PlaygroundController.Instance.gameObject.transform;
 
-		// The first filled placeholder is freed, not necessarily the one this item sat on.
-		if (filledPlaceHolders.Count>0 && filledPlaceHolders[0]!=null)
-			freePlaceHolders.Add (filledPlaceHolders[0]);
-
-		if (filledPlaceHolders.Count>0)
-			filledPlaceHolders.RemoveAt(0); 
+		// The placeholder this item sat on is freed.
+		if (filledPlaceHolders.Remove(itemPlaceHolder))
+			freePlaceHolders.Add (itemPlaceHolder);
 
 		item.transform.DOLocalMoveX(-10,0.1f);
 		item.transform.DOLocalMoveY (10,0.1f).OnComplete(() => 
@@ -140,8 +138,7 @@ public class TrolleyController : InputBase
 				   temp.transform.DOMoveX(-5,0.5f);
 				   temp.transform.DOMoveY (10,0.5f).OnComplete(() => 
 				   {
-						// This destroys the GoodController component, not its GameObject.
-						Destroy(temp);
+						Destroy(temp.gameObject);
 				   });
 				   goodsInTrolley.RemoveAt(0);
 				   return buff;
@@ -184,11 +181,11 @@ public class TrolleyController : InputBase
 	}
 
 	/// <summary>
-	/// The limit is the literal 6; maxCapacity is not read here.
+	/// The limit is maxCapacity.
 	/// </summary>
 	public bool isHasRoom()
 	{
-		if (goodsInTrolley.Count < 6)
+		if (goodsInTrolley.Count < maxCapacity)
 			return true;
 		return false;
 	}
@@ -253,11 +250,10 @@ public class TrolleyController : InputBase
 		{
 			for (int j=0; j<goodsInTrolley.Count; j++)
 			{
-				// Removes the i-th animated object if it differs from any cart good, and does not
-				// step back after removal.
-				if (!PlaygroundController.Instance.animatedObjects[i].Equals(goodsInTrolley[j])) 
+				// A cart good never goes back to a shelf, so it leaves the animated list.
+				if (PlaygroundController.Instance.animatedObjects[i].Equals(goodsInTrolley[j])) 
 				{
-					PlaygroundController.Instance.animatedObjects.RemoveAt (i);
+					PlaygroundController.Instance.animatedObjects.RemoveAt (i--);
 					break;
 				}
 			}
@@ -275,13 +271,12 @@ public class TrolleyController : InputBase
 
 	private void CheckIfGoodsCountNotEqualPlacehldrs()
 	{
-		// Empty placeholders go back to the free list; removing while counting up skips the next
-		// entry.
+		// Empty placeholders go back to the free list.
 		for (int i=0; i<filledPlaceHolders.Count; i++)
 		{
 			if (filledPlaceHolders[i].transform.childCount == 0) {
 				freePlaceHolders.Add (filledPlaceHolders [i]);
-				filledPlaceHolders.RemoveAt (i);
+				filledPlaceHolders.RemoveAt (i--);
 			}
 		}
 		// On a mismatch every slot is rebuilt: good i goes to TrolleyPlaceHolders[i] in order.
@@ -304,11 +299,11 @@ public class TrolleyController : InputBase
 				filledPlaceHolders.Add(freePlaceHolders[i]);
 				if (i==goodsInTrolley.Count-1)
 				{
-					// Removing at j while j rises takes every other entry, not the first i+1.
+					// The first i+1 free placeholders are now filled.
 					for (int j=0;j<=i;j++)
 					{
-					 if(j<freePlaceHolders.Count)
-					   freePlaceHolders.RemoveAt(j);
+					 if(freePlaceHolders.Count>0)
+					   freePlaceHolders.RemoveAt(0);
 					}
 				}
 			  }
@@ -325,9 +320,8 @@ public class TrolleyController : InputBase
 			PlaygroundController.Instance.fullGui.transform.localScale=new Vector3(0,0,0);
 			for (int i=0; i<goodsInTrolley.Count; i++)
 			{
-				// Removing nulls while counting up can leave a null right after another.
 				if (goodsInTrolley[i]==null)
-				goodsInTrolley.RemoveAt(i);
+				goodsInTrolley.RemoveAt(i--);
 			}
 			bool checkState=isUiOpened;
 			switch (checkState)
@@ -441,7 +435,8 @@ public class TrolleyController : InputBase
 	public void release()
 	{
 		foreach(GoodController good in goodsInTrolley)
-		    Destroy(good.gameObject);
+		    if(good!=null)
+		       Destroy(good.gameObject);
 		foreach (Transform uiGood in extraPlaceholder.gameObject.transform)
 		{
 			Destroy(uiGood.gameObject);

@@ -287,6 +287,31 @@ public class ShopTests : GameTest
         Assert.True(extra.boxCollder2d.enabled);
         Assert.Equal(6, Trolley.goodsInTrolley.Count);
         Assert.DoesNotContain(extra, Trolley.goodsInTrolley);
+
+        Game.Tap(OnScreen.First(g => g.isHeap && g.transform.position.x > -3).gameObject);
+        Game.Wait(2.5f);
+        Assert.DoesNotContain(Shop.animatedObjects, g => g == null);
+    }
+
+    [Fact]
+    public void GoodsLeftInTheTrolleyViewKeepTheirPlaces()
+    {
+        StartWalking();
+        Press("SpeedUp", 7);
+        TakeTaskGoods(3);
+        Game.Wait(1.2f);
+        List<GoodController> goods = Trolley.goodsInTrolley.ToList();
+        List<Transform> places = goods.Select(g => g.transform.parent).ToList();
+        Game.Tap(Trolley.gameObject);
+        Game.Wait(0.5f);
+        Game.Tap(goods[1].gameObject);
+        Assert.Contains(places[1].gameObject, Trolley.freePlaceHolders);
+        Assert.DoesNotContain(places[0].gameObject, Trolley.freePlaceHolders);
+        Press("CloseTrolleyView");
+        Game.Wait(0.5f);
+        Assert.Equal(places[0], goods[0].transform.parent);
+        Assert.Equal(places[2], goods[2].transform.parent);
+        Assert.DoesNotContain(Shop.animatedObjects, g => Trolley.goodsInTrolley.Contains(g));
     }
 
     [Fact]
