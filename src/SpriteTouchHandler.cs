@@ -109,8 +109,8 @@ public class SpriteTouchHandler : MonoBehaviour
 	protected virtual void TouchStart (Gesture gesture) {
 		if(turn_off) return;
 
-		// Any touch that is not on this card in Easy mode, including touches elsewhere on screen,
-		// starts AutoMove.
+		// A touch on this card starts the drag in Easy mode; in the other modes it starts AutoMove
+		// once.
 		if (gesture.pickedObject == gameObject && gameMode == EnumsOfGame.GameMode.Easy) {
 			if(ObjTouchStart != null)
 				ObjTouchStart(this);
@@ -123,7 +123,7 @@ public class SpriteTouchHandler : MonoBehaviour
 
 			if(dragOnTouch)
 				follow = true;
-		} else {
+		} else if (gesture.pickedObject == gameObject && !autoMove) {
 			AutoMove();
 		}
 
@@ -186,7 +186,7 @@ public class SpriteTouchHandler : MonoBehaviour
 		}
 
 		tween = null;
-		tween = transform.DOLocalMove(pos, speed).SetSpeedBased().OnComplete(()=> {
+		tween = transform.DOMove(pos, speed).SetSpeedBased().OnComplete(()=> {
 			if(Returned != null)
 				Returned(this);
 		});

@@ -92,7 +92,8 @@ public class SwitchPersonge : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns the chosen character to its old place and shows the rest again once the move ends.
+	/// Returns the chosen character to its old place and shows the rest again, unblocked, once the
+	/// move ends.
 	/// </summary>
 	public void Back() {
 		buyBtn.SetActive(false);
@@ -112,6 +113,7 @@ public class SwitchPersonge : MonoBehaviour {
 						personageButtons[i].gameObject.SetActive(true);
 					}
 				}
+				blocker.SetActive(false);
 			});
 		}
 	}

@@ -46,11 +46,10 @@ public class TerminalManager : MonoBehaviour {
     void CheckCardPosition(SpriteTouchHandler card, EnumsOfGame.GameMode gameMode)
     {
         var distance = Vector2.Distance(card.transform.position, helpImage.transform.position);
-        // Runs on every card release, even when the card misses, which clears any typed entry.
-        terminal.TurnOn(count);
         // Drop counts only within one world unit of the target.
         if (distance < 1)
         {
+            terminal.TurnOn(count);
             if (gameMode == EnumsOfGame.GameMode.Hard)
                 PlaySound("csh-2");
             else

@@ -256,8 +256,12 @@ public class CheckoutTests : GameTest
         Game.Wait(2);
         Game.Tap(new Vector2(0, 3));
         Game.Wait(1);
+        Assert.DoesNotContain("sound: csh-2", Printed);
+        Game.Tap(GameObject.Find("Card"));
+        Game.Tap(GameObject.Find("Card"));
+        Game.Wait(1);
         Assert.Null(GameObject.Find("Card"));
-        Assert.Contains("sound: csh-2", Printed);
+        Assert.Single(Printed.Split("sound: csh-2").Skip(1));
         Assert.Equal("0", Text("ScreenText"));
 
         Game.Press("Key1");
@@ -290,8 +294,36 @@ public class CheckoutTests : GameTest
         Game.Wait(2);
         Assert.True(card.activeSelf);
         Assert.Equal(place, card.transform.position);
-        Assert.Equal("0", Text("ScreenText"));
+        Assert.Equal("", Text("ScreenText"));
         Assert.False(Shop.terminal.GetComponentInChildren<Terminal>().autoFilled);
+    }
+
+    [Fact]
+    public void EasyCardIgnoresTapsBesideIt_AMissLeavesTheKeypadOff_ItComesBackUnderAMovedTerminal()
+    {
+        ArriveFromFruits(Mode.Easy);
+        Checkout();
+        string total = Register.GetCostAll.ToString();
+        Shop.terminal.transform.position = new Vector3(1, 1, 0);
+        Game.Press("PayCard");
+        Game.Wait(2);
+        GameObject card = GameObject.Find("Card");
+        Vector3 place = card.transform.position;
+        Game.Tap(new Vector2(0, 3));
+        Game.Wait(1);
+        Assert.Equal(place, card.transform.position);
+
+        Game.Drag(place, new Vector2(-1, 3));
+        Game.Wait(2);
+        Assert.Equal(place, card.transform.position);
+        foreach (char digit in total)
+        {
+            Game.Press("Key" + digit);
+        }
+        Game.Press("KeyStart");
+        Game.Wait(1.5f);
+        Assert.True(Shop.terminal.gameObject.activeSelf);
+        Assert.NotEqual(total, Text("ScreenText"));
     }
 
     [Fact]

@@ -191,6 +191,24 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void J23_BackFromThePurchaseOfferLiftsTheBlockerOverTheChoice()
+    {
+        StartShop(george: true);
+        PlayerPrefs.SetInt("firstAction", 1);
+        SwitchPersonge panel = Object.FindObjectOfType<SwitchPersonge>();
+        typeof(PlaygroundController).GetMethod("ShowSwitchJeorge", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Shop, new object[] { true });
+        Game.Wait(0.6f);
+        Vector3 place = GameObject.Find("GoodGeorge").transform.position;
+        Assert.True(Game.Press("GoodGeorge"));
+        Assert.True(panel.blocker.activeSelf);
+        Assert.True(Game.Press("NoButton"));
+        Game.Wait(0.6f);
+        Assert.Equal(place, GameObject.Find("GoodGeorge").transform.position);
+        Assert.NotNull(GameObject.Find("BadGeorge"));
+        Assert.False(panel.blocker.activeSelf);
+    }
+
+    [Fact]
     public void J25_GeorgeLeavesAGoodAlreadyInTheTrolleyThere()
     {
         Random.InitState(1);
