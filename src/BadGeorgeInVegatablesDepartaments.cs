@@ -47,6 +47,7 @@ public class BadGeorgeInVegatablesDepartaments : MonoBehaviour
 
 		if(_numCableDisabled == 0) {
 			_numCableDisabled += 1;
+			_cableTween = null;
 
 			_activeLibra = _libra;
 
@@ -73,9 +74,10 @@ public class BadGeorgeInVegatablesDepartaments : MonoBehaviour
 	}
 
 	public void TapToSocket(int numSocket) {
-		// Socket 0 means no socket. A tap only matters while a cable is unplugged. It plugs the
-		// active scale back in and allows another run.
-		if(numSocket != 0 && _numCableDisabled != 0) {
+		// Socket 0 means no socket. A tap only matters once the run has reached the scale, so
+		// the cable is unplugged or about to be. It plugs the active scale back in and allows
+		// another run.
+		if(numSocket != 0 && _numCableDisabled != 0 && _cableTween != null) {
 			_cableTween.Kill();
 
 			sockets[numSocket - 1].state.SetAnimation(0, "OnTap1", false);

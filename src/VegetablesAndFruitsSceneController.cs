@@ -217,8 +217,8 @@ public class VegetablesAndFruitsSceneController : MonoBehaviour
     {
         TweenCallback cbck = () =>
         {
-            // The loop keeps firing forever but is skipped while the shopper is walking between
-            // counters.
+            // The loop keeps firing until the scene is left but is skipped while the shopper is
+            // walking between counters.
             if (gameState != GameStates.Transition) badJeorge.Run(activeLibra, numSocket);
         };
         // A delay of 10 with endless loops makes him try again every ten seconds.
@@ -323,8 +323,9 @@ public class VegetablesAndFruitsSceneController : MonoBehaviour
                 hippo.state.SetAnimation(0, "Walk", true);
                 players.DOMoveX(40, 7).SetEase(Ease.InOutQuad).OnComplete(() =>
                 {
-                    // The trolley is stored before the scene switch so the next scene can rebuild
-                    // it.
+                    // The George loop is killed, and the trolley is stored before the scene switch
+                    // so the next scene can rebuild it.
+                    badJeorgeTween.Kill();
                     BufferGameObjects.Instance.SaveObject(BufferGameObjects.SaveObjects.trolley, trolley.gameObject);
                     SceneLoader.Instance.SwitchToScene(Scenes.MainDepartmentScene);
                 });

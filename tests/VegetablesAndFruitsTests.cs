@@ -228,4 +228,22 @@ public class VegetablesAndFruitsTests : GameTest
         Assert.True(george.position.x > Scene.libras[0].transform.position.x - 25);
         Assert.DoesNotContain("error:", Printed);
     }
+
+    [Fact]
+    public void J30_ASocketTappedWhileGeorgeIsStillRunningDoesNotKeepTheScaleFromBeingPluggedBack()
+    {
+        Arrive(EnumsOfGame.GameMode.Easy, george: true);
+        LibraController libra = Scene.libras[0];
+        Transform george = Scene.georg.transform;
+        float start = george.position.x;
+        Game.Press("LibraButton1");
+        WaitFor(() => george.position.x > start);
+        Assert.True(Game.Press("Socket1"));
+        WaitFor(() => !libra.CableIsEnable);
+
+        Assert.True(Game.Press("Socket1"));
+        Assert.True(libra.CableIsEnable);
+        Assert.True(libra.IsEnabled);
+        Assert.DoesNotContain("error:", Printed);
+    }
 }
