@@ -112,11 +112,14 @@ public class BadJeorgeController : MonoBehaviour
         float delay = .2f;
         if (_numCableDisabled == 0 )
         {
+            // The scales' socket is 2, as in Run, and TapToSocket plugs this scale back in.
+            _numCableDisabled = 2;
+            libra = _libra;
             george.state.SetAnimation(0, "Run", true);
             george.transform.DOMoveX(_libra.transform.position.x, 1f).SetEase(Ease.InOutQuad).OnComplete(() =>
             {
                 Jump();
-                // The run counter is always 0 here, so this leg always lasts 2 s.
+                // The run counter is 2 here, so this leg lasts 2 - 1 = 1 s.
                 george.transform.DOMoveX(12f, 2 - _numCableDisabled / 2).SetEase(Ease.InOutQuad).OnComplete(()
                     =>
                 {
@@ -126,6 +129,7 @@ public class BadJeorgeController : MonoBehaviour
                 _cableTween = DOVirtual.DelayedCall(delay, () =>
                 {
                     _libra.CableOff();
+                    tapActive = true;
                 });
                 socket.state.SetAnimation(0,"Run" + _numCableDisabled, false);
             });
@@ -147,12 +151,10 @@ public class BadJeorgeController : MonoBehaviour
                     if (_numCableDisabled == numSocket)
                     {
                         tapActive = false;
-                        On_CableConnect.Invoke();
+                        On_CableConnect?.Invoke();
                         _cableTween.Kill();
                         socket.state.SetAnimation(0, "OnTap" + numSocket, false);
-                        // This SetAnimation on track 0 replaces the OnTap animation in the same
-                        // frame.
-                        socket.state.SetAnimation(0, "Idle", true);
+                        socket.state.AddAnimation(0, "Idle", true, 0f);
 
                         if (numSocket == 1)
                         {

@@ -58,6 +58,7 @@ public class LibraController : MonoBehaviour
         _weight = 0;
         printWeight();
         pieces.Clear();
+        goods.Clear();
         printerCheck.Release();
     }
 
@@ -148,12 +149,13 @@ public class LibraController : MonoBehaviour
             SceneSlicingController.Instance.Slicer.GetObjectSlicing.GetTypeProduct);
         int size = piece.GetSize;
         On_AddObject();
-        // An overshooting piece goes to the bucket and is not counted.
-        if (weightTask < _weight + size)
+        // An overshooting piece, or one landing while the scale is off or unplugged, goes to the
+        // bucket and is not counted.
+        if (weightTask < _weight + size || !IsEnabled || !_cableIsEnable)
         {
             SceneSlicingController.Instance.PieceGoBucket(piece);
         }
-        if (weightTask >= _weight + size)
+        else if (weightTask >= _weight + size)
         {
             if (weightTask == _weight + size)
             {

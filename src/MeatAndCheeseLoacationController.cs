@@ -43,17 +43,14 @@ public class MeatAndCheeseLoacationController : MonoBehaviour
         // id indexes straight into the sprite lists, so it must be in range for the chosen type.
         if (type == EnumsOfGame.TypeProduct.Cheese)
         {
-            return allProductsCheese[id].shelf;
+            return allProductsCheese[id].table;
         }
         else if (type == EnumsOfGame.TypeProduct.Meat)
         {
-            return allProductsMeat[id].shelf;
+            return allProductsMeat[id].table;
         }
         return null;
     }
-    /// <summary>
-    /// This returns the same shelf sprite as the table lookup.
-    /// </summary>
     public Sprite GetSpriteByIdForShelf(int id, EnumsOfGame.TypeProduct type)
     {
         if (type == EnumsOfGame.TypeProduct.Cheese)

@@ -170,15 +170,16 @@ public class SlicerController : MonoBehaviour
     {
         AudioController.PlaySound("TubeRotate");
         spriteCommponenBtn.sprite = spritesBtn[1];
-        _isEnabled = false;
-        // Without power the saw is already idle, so there is nothing to stop.
-        if (_cableIsEnable)
+        // Without power, or when already switched off, the saw is already idle, so there is
+        // nothing to stop.
+        if (_cableIsEnable && _isEnabled)
         {
             AudioController.StopSound("engene");
             _sawTween.Pause();
             // Coasting spin after switch-off: 1500° over 3 s, slowing sharply.
             _sawInertion = saw.DORotate(Vector3.forward * 1500f, 3f, RotateMode.FastBeyond360).SetEase(Ease.OutExpo);
         }
+        _isEnabled = false;
     }
 
     #endregion
@@ -238,8 +239,8 @@ public class SlicerController : MonoBehaviour
         _cableIsEnable = true;
         xMinPlacePos = 0.09f;
         xMaxPlacePos = 1.5f;
-        // One endless 0.2 s turn, built once; Off pauses it and On restarts it.
-        _sawTween = saw.DORotate(Vector3.forward * 360f, 0.2f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1);
+        // One endless 0.2 s turn, built once and paused; On restarts it and Off pauses it.
+        _sawTween = saw.DORotate(Vector3.forward * 360f, 0.2f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1).Pause();
         Off();
         _sizeOfThePiece = 1;
     }

@@ -264,4 +264,46 @@ public class MeatAndSlicingTests : GameTest
         Assert.Single(slicing.trolley.products);
         Assert.DoesNotContain("error", Printed);
     }
+
+    [Fact]
+    public void J32_APieceLandingAfterTheScaleIsSwitchedOffGoesUnweighed()
+    {
+        FillTrolley();
+        Game.Tap(SceneSlicingController.Instance.trolley.gameObject);
+        Game.Press("SlicerPower");
+        Game.Press("LibraPower");
+        Game.Wait(1);
+        Transform carriage = GameObject.Find("Carriage").transform;
+        Game.Drag(carriage.position, carriage.position + Vector3.right * 2);
+        Assert.Contains("sound: slicing", Printed);
+        Assert.DoesNotContain("sound: put", Printed);
+        Game.Press("LibraPower");
+        Game.Wait(1.5f);
+        Game.Press("LibraPower");
+        Game.Wait(1.5f);
+        Assert.Equal("0", GameObject.Find("LibraText").GetComponent<Text>().text);
+        Assert.DoesNotContain("error", Printed);
+    }
+
+    [Fact]
+    public void J33_TheScaleUnpluggedOnAProduceRunIsPluggedBackAndAnIdleSawStaysStillWhenUnplugged()
+    {
+        Arrive(Scenes.SlicingScene);
+        BadJeorgeController george = SceneSlicingController.Instance.badJeorge;
+        LibraController libra = SceneSlicingController.Instance.Libra;
+        george.RunVegAndFruitsScene(libra, george.socket);
+        WaitFor(() => !libra.CableIsEnable);
+        Assert.Equal("Run2", george.socket.state.GetCurrent(0).Animation.Name);
+        Assert.True(Game.Press("SocketLibra"));
+        Assert.True(libra.CableIsEnable);
+
+        Transform saw = GameObject.Find("Saw").transform;
+        int mark = Printed.Length;
+        george.Run(1);
+        WaitFor(() => Printed.Substring(mark).Contains("sound: Dzi smex 1"));
+        float still = saw.eulerAngles.z;
+        Game.Frame(10);
+        Assert.Equal(still, saw.eulerAngles.z, 1);
+        Assert.DoesNotContain("error:", Printed);
+    }
 }
