@@ -306,6 +306,7 @@ public class ShopTests : GameTest
         Assert.Equal(6, Trolley.goodsInTrolley.Count);
         Assert.DoesNotContain(extra, Trolley.goodsInTrolley);
 
+        WaitFor(() => OnScreen.Any(g => g.isHeap && g.transform.position.x > -3));
         Game.Tap(OnScreen.First(g => g.isHeap && g.transform.position.x > -3).gameObject);
         Game.Wait(2.5f);
         Assert.DoesNotContain(Shop.animatedObjects, g => g == null);
