@@ -155,7 +155,7 @@ public class LibraController : MonoBehaviour
         {
             SceneSlicingController.Instance.PieceGoBucket(piece);
         }
-        else if (weightTask >= _weight + size)
+        else
         {
             if (weightTask == _weight + size)
             {
